@@ -1,0 +1,242 @@
+using DG.Tweening;
+using Ixberex;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace SydaTia.Game
+{
+    public class FireAutomaticItem : MonoBehaviour
+    {
+        public Text LvText;
+        public Text DesText;
+        public Text m_UpgradeCost;
+        public Button UpgradeBtn;
+        public Button m_FreeAdReward;
+        public Image BlackImg;
+        public Image LockImg;
+        public Image m_MaskBtnImg;
+        public Image m_GroundImg;
+
+        private BigInteger m_cost;
+
+        private void Start()
+        {
+            UpgradeBtn.onClick.AddListener(OnGrassAddLv);
+            m_FreeAdReward.onClick.AddListener(ShowFreeAD);
+            m_GroundImg.GetComponentInChildren<Text>().text = TDLanguageTable.Get("UI_Tip1");
+        }
+
+        private void OnEnable()
+        {
+            EventSystem.S.Register(EventID.OnCoinsAdd, OnCoinAddUpdateBtnUI);
+            EventSystem.S.Register(EventID.OnFireAutoUnlock, OnFireAutoUnlock);
+            EventSystem.S.Register(EventID.OnAddGroundLv, OnOnAddGroundLv);
+        }
+
+        private void OnDisable()
+        {
+            EventSystem.S.UnRegister(EventID.OnCoinsAdd, OnCoinAddUpdateBtnUI);
+            EventSystem.S.UnRegister(EventID.OnFireAutoUnlock, OnFireAutoUnlock);
+            EventSystem.S.UnRegister(EventID.OnAddGroundLv, OnOnAddGroundLv);
+        }
+
+        public void InitUI()
+        {
+            m_cost = new BigInteger(TDAutoStrengthTable.GetData(DataClassHandler<GameData>.data.fireAutomaticData.FireAutoLv).cost);
+
+            m_FreeAdReward.transform.GetChild(0).GetComponent<Text>().text = TDLanguageTable.Get("Button_Free");
+
+            UpdateUnlockImg(!DataClassHandler<GameData>.data.fireAutomaticData.IsUnlock);
+            UpdateUI();
+
+            ChangeBntUI();
+            OnIsGround();
+        }
+
+        private void OnCoinAddUpdateBtnUI(int key, params object[] param)
+        {
+            if (OnIsMaxLv())
+            {
+                return;
+            }
+
+            m_cost = new BigInteger(TDAutoStrengthTable.GetData(DataClassHandler<GameData>.data.fireAutomaticData.FireAutoLv).cost);
+
+            //=》如果钱足够自动点击按钮要显示可点击状态
+            if (m_cost <= PlayerInfoMgr.playerCoins)
+            {
+                //开始点击时要关闭遮罩层显示
+                m_MaskBtnImg.gameObject.SetActive(false);
+                m_FreeAdReward.gameObject.SetActive(false);
+            }
+            else
+            {
+                if (m_MaskBtnImg.gameObject.activeSelf || m_FreeAdReward.gameObject.activeSelf)
+                    return;
+
+                ChangeBntUI();
+            }
+        }
+
+        void OnGrassAddLv()
+        {
+            if (OnIsMaxLv())
+            {
+                return;
+            }
+
+            GameExtensions.LoadOnClickEffect(UpgradeBtn.transform);
+
+            m_cost = new BigInteger(TDAutoStrengthTable.GetData(DataClassHandler<GameData>.data.fireAutomaticData.FireAutoLv).cost);
+            if (m_cost <= PlayerInfoMgr.playerCoins)
+            {
+                PlayerInfoMgr.AddCoins(-m_cost);
+                DataClassHandler<GameData>.data.fireAutomaticData.AddFireAutoLv();
+            }
+
+            UpdateUI();
+
+            ChangeBntUI();
+            OnIsGround();
+        }
+
+        void UpdateUI()
+        {
+            int nowLv = DataClassHandler<GameData>.data.fireAutomaticData.FireAutoLv;
+
+            LvText.text = TDLanguageTable.Get("UI_LV") + ":" + nowLv.ToString();
+
+            DesText.text = TDLanguageTable.Get("UI_MowPower") + ":" + TDAutoStrengthTable.GetData(nowLv).dsc;
+
+            m_UpgradeCost.text = StringHelper.FormatBigMoney(new BigInteger(TDAutoStrengthTable.GetData(nowLv).cost));
+
+            LvText.transform.DOScale(1.2f, 0.1f).SetLoops(2, LoopType.Yoyo).OnComplete(() =>
+            {
+                LvText.transform.localScale = Vector3.one;
+            });
+            DesText.transform.DOScale(1.2f, 0.1f).SetLoops(2, LoopType.Yoyo).OnComplete(() =>
+            {
+                DesText.transform.localScale = Vector3.one;
+            });
+        }
+
+        void ShowFreeAD()
+        {
+            m_FreeAdReward.interactable = false;
+            GameExtensions.LoadOnClickEffect(m_FreeAdReward.transform);
+            AdDisplayer.Builder()
+                    .SetOnAdShowResultCallback((isShowSuccess, isRewardSuccess, isClick, rewardID) =>
+                    {
+                        if (isShowSuccess && isRewardSuccess)
+                        {
+                            DataClassHandler<GameData>.data.AddTotalWatchADCount();
+                            if (OnIsMaxLv())
+                            {
+                                return;
+                            }
+                            m_FreeAdReward.interactable = true;
+                            DataClassHandler<GameData>.data.fireAutomaticData.AddFireAutoLv();
+                            UpdateUI();
+
+                            ChangeBntUI();
+
+                            OnIsGround();
+
+                            DataClassHandler<GameData>.data.AddWatchCont();
+
+                            TMonoSingleton<GameCtrl>.S.FreeLevelUpDown();
+                        }
+                        else
+                        {
+                            m_FreeAdReward.interactable = true;
+                        }
+                    })
+            .SetRewardID("Reward0")
+            .SetPlacementID("AttributReward")
+            .Show("OnFireAutomaticlAddLv");
+        }
+
+        void OnFireAutoUnlock(int key, params object[] param)
+        {
+            UpdateUnlockImg(false);
+            ChangeBntUI();
+        }
+
+        void UpdateUnlockImg(bool isUnlock)
+        {
+            BlackImg.gameObject.SetActive(isUnlock);
+            LockImg.gameObject.SetActive(isUnlock);
+        }
+
+        void ChangeBntUI()
+        {
+            if (!DataClassHandler<GameData>.data.fireAutomaticData.IsUnlock)
+                return;
+
+            m_cost = new BigInteger(TDAutoStrengthTable.GetData(DataClassHandler<GameData>.data.fireAutomaticData.FireAutoLv).cost);
+            //=》如果钱足够自动点击按钮要显示可点击状态
+            if (m_cost > PlayerInfoMgr.playerCoins)
+            {
+                int freeAd = UnityEngine.Random.Range(0, 2);
+                //广告可用：显示广告按钮，隐藏金币解锁按钮
+                if (freeAd == 0 && TSingleton<AdsMgr>.S.GetAdInterface("Reward0").isAdReady && TMonoSingleton<GameCtrl>.S.IsCanFreeLevelUp)
+                {
+                    m_FreeAdReward.gameObject.SetActive(true);
+                    m_MaskBtnImg.gameObject.SetActive(false);
+
+                }
+                else //广告不可用：隐藏广告按钮，显示金币解锁按钮
+                {
+                    m_FreeAdReward.gameObject.SetActive(false);
+                    m_MaskBtnImg.gameObject.SetActive(true);
+                }
+            }
+            //否则隐藏按钮
+            else
+            {
+                m_MaskBtnImg.gameObject.SetActive(false);
+                m_FreeAdReward.gameObject.SetActive(false);
+            }
+        }
+
+        private void OnOnAddGroundLv(int key, params object[] param)
+        {
+            if (param == null || param.Length <= 0)
+            {
+                return;
+            }
+
+            if (!m_GroundImg.gameObject.activeSelf)
+                return;
+
+            int nowLv = (int)param[0];
+            if (nowLv >= TDAutoStrengthTable.GetData(DataClassHandler<GameData>.data.fireAutomaticData.FireAutoLv).ground)
+            {
+                m_GroundImg.gameObject.SetActive(false);
+            }
+        }
+
+        void OnIsGround()
+        {
+            int groundLv = DataClassHandler<GameData>.data.GetGroundLv();
+            if (groundLv < TDAutoStrengthTable.GetData(DataClassHandler<GameData>.data.fireAutomaticData.FireAutoLv).ground)
+            {
+                m_GroundImg.gameObject.SetActive(true);
+            }
+        }
+
+        private bool OnIsMaxLv()
+        {
+            if (DataClassHandler<GameData>.data.fireAutomaticData.FireAutoLv >= TDAutoStrengthTable.count)
+            {
+                //关闭显示
+                LvText.text = TDLanguageTable.Get("UI_LV") + ":" + TDAutoStrengthTable.count;
+                DesText.text = TDLanguageTable.Get("UI_MowPower") + ":" + TDLanguageTable.Get("MAX_Des");
+                m_FreeAdReward.gameObject.SetActive(false);
+                m_MaskBtnImg.gameObject.SetActive(true);
+                return true;
+            }
+            return false;
+        }
+    }
+}
