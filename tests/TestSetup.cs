@@ -1,0 +1,24 @@
+using System;
+using System.IO;
+using System.Reflection;
+using Ixberex;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    public static class TestSetup
+    {
+        // A fresh save folder, an empty scene and clocks, and no event handlers left from before.
+        public static void Fresh()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", dir);
+            UnityHost.Reset();
+            typeof(TSingleton<EventSystem>).GetField("s_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
+    }
+}
