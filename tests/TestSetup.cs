@@ -18,7 +18,9 @@ namespace Tests
             Directory.CreateDirectory(dir);
             Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", dir);
             UnityHost.Reset();
-            typeof(TSingleton<EventSystem>).GetField("s_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            Play.ResetSingleton<EventSystem>();
+            Play.ResetSingleton<AdsMgr>();
+            Play.ResetSingleton<FloatMessage>();
         }
     }
 }
