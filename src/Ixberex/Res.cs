@@ -43,6 +43,10 @@ namespace Ixberex
 
         public void Recycle(GameObject go)
         {
+            if (go == null)
+            {
+                return; // destroyed with its parent: nothing to keep
+            }
             go.SetActive(false);
             go.transform.SetParent(transform, false);
             Stack<GameObject> pool;

@@ -24,6 +24,8 @@ namespace SydaTia.Game
                 cell.transform.SetParent(from, false);
                 cell.transform.localPosition = new Vector3(RandomHelper.Range(0, 100), RandomHelper.Range(0, 100), 0);
                 cell.transform.localScale = Vector3.one;
+                // Flies on the UI root, so closing the panel it starts from does not drop the payment.
+                cell.transform.SetParent(TMonoSingleton<UIMgr>.S.transform, true);
 
                 TMonoSingleton<Timer>.S.Post2Scale(a =>
                 {
