@@ -17,8 +17,7 @@ namespace AdNetwork
         // Calls onResult(shown, rewarded, clicked) at once.
         public static void Show(string adUnitId, string placementId, Action<bool, bool, bool> onResult)
         {
-            bool shown = AdReady;
-            onResult(shown, shown && GrantReward, false);
+            onResult(AdReady, AdReady && GrantReward, false);
         }
 
         // Called by UnityHost.Reset.

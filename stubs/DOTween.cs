@@ -29,19 +29,19 @@ namespace DG.Tweening
 
     public abstract class Tween
     {
-        // The object the tween animates (null for DOTween.To); the tween is dropped once it is destroyed.
-        internal UnityEngine.Object m_Target;
+        // The transform the tween animates (null for DOTween.To); the tween is dropped once it is destroyed.
+        internal Transform m_Target;
         internal float m_Duration;
         internal int m_Loops = 1;
-        internal LoopType m_LoopType = LoopType.Restart;
-        internal Ease m_Ease = Ease.Linear;
+        internal LoopType m_LoopType;
+        internal Ease m_Ease;
         internal Action m_OnComplete;
         internal bool m_Paused;
         internal bool m_Killed;
         private double m_Elapsed;
         private int m_LoopsDone;
 
-        protected Tween(UnityEngine.Object target, float duration)
+        protected Tween(Transform target, float duration)
         {
             m_Target = target;
             m_Duration = duration;
@@ -84,10 +84,7 @@ namespace DG.Tweening
                 if (m_Loops >= 0 && m_LoopsDone >= m_Loops)
                 {
                     m_Killed = true;
-                    if (m_OnComplete != null)
-                    {
-                        m_OnComplete();
-                    }
+                    m_OnComplete?.Invoke();
                     return;
                 }
                 m_Elapsed -= m_Duration;
@@ -128,11 +125,11 @@ namespace DG.Tweening
         protected Vector3 m_From;
         private Vector3 m_To;
 
-        internal Tweener(UnityEngine.Object target, Func<Vector3> getter, Action<Vector3> setter, Vector3 end, float duration)
+        internal Tweener(Transform target, Vector3 from, Action<Vector3> setter, Vector3 end, float duration)
             : base(target, duration)
         {
             m_Setter = setter;
-            m_From = getter();
+            m_From = from;
             m_To = end;
         }
 
@@ -159,7 +156,7 @@ namespace DG.Tweening
         private Vector3 m_Offset;
 
         internal ShakeTweener(Transform target, float duration, Vector3 strength, int vibrato)
-            : base(target, () => target.localEulerAngles, v => target.localEulerAngles = v, target.localEulerAngles, duration)
+            : base(target, target.eulerAngles, v => target.eulerAngles = v, target.eulerAngles, duration)
         {
             m_Strength = strength;
             m_Shakes = Math.Max(1, (int)(vibrato * duration));
@@ -186,7 +183,7 @@ namespace DG.Tweening
     {
         public static Tweener To(Func<float> getter, Action<float> setter, float endValue, float duration)
         {
-            return new Tweener(null, () => new Vector3(getter(), 0, 0), v => setter(v.x), new Vector3(endValue, 0, 0), duration);
+            return new Tweener(null, new Vector3(getter(), 0, 0), v => setter(v.x), new Vector3(endValue, 0, 0), duration);
         }
     }
 
@@ -194,7 +191,7 @@ namespace DG.Tweening
     {
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
-            return new Tweener(target, () => target.localScale, v => target.localScale = v, endValue, duration);
+            return new Tweener(target, target.localScale, v => target.localScale = v, endValue, duration);
         }
 
         public static Tweener DOScale(this Transform target, float endValue, float duration)
@@ -204,18 +201,19 @@ namespace DG.Tweening
 
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
-            return new Tweener(target, () => target.position, v => target.position = v, endValue, duration);
+            return new Tweener(target, target.position, v => target.position = v, endValue, duration);
         }
 
         // Both modes interpolate the Euler angles straight to the end value.
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode)
         {
-            return new Tweener(target, () => target.eulerAngles, v => target.eulerAngles = v, endValue, duration);
+            return new Tweener(target, target.eulerAngles, v => target.eulerAngles = v, endValue, duration);
         }
 
+        // The stand-in's rotation is the object's own: the same as DORotate.
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode)
         {
-            return new Tweener(target, () => target.localEulerAngles, v => target.localEulerAngles = v, endValue, duration);
+            return target.DORotate(endValue, duration, mode);
         }
 
         public static Tweener DOShakeRotation(this Transform target, float duration, Vector3 strength, int vibrato, float randomness)
@@ -223,13 +221,12 @@ namespace DG.Tweening
             return new ShakeTweener(target, duration, strength, vibrato);
         }
 
-        // Kills the tweens whose target is this component or its transform.
+        // Kills the tweens of this component's transform.
         public static void DOKill(this Component target)
         {
-            Transform transform = target.transform;
             foreach (Tween tween in TweenRunner.s_Tweens)
             {
-                if (ReferenceEquals(tween.m_Target, target) || ReferenceEquals(tween.m_Target, transform))
+                if (ReferenceEquals(tween.m_Target, target.transform))
                 {
                     tween.m_Killed = true;
                 }

@@ -17,12 +17,23 @@ namespace UniRx
         // Emits the frame count once a frame.
         public static IObservable<long> EveryUpdate()
         {
-            return new EveryUpdateObservable();
+            return new AnonymousObservable<long>(onNext =>
+            {
+                FrameSubscription subscription = new FrameSubscription { m_OnNext = onNext };
+                s_Subscriptions.Add(subscription);
+                return subscription;
+            });
         }
 
         public static IObservable<T> Where<T>(this IObservable<T> source, Func<T, bool> predicate)
         {
-            return new WhereObservable<T>(source, predicate);
+            return new AnonymousObservable<T>(onNext => source.Subscribe(value =>
+            {
+                if (predicate(value))
+                {
+                    onNext(value);
+                }
+            }));
         }
 
         // Called by UnityHost.Step once a frame with the frame count.
@@ -30,10 +41,7 @@ namespace UniRx
         {
             foreach (FrameSubscription subscription in s_Subscriptions.ToArray())
             {
-                if (!subscription.m_Disposed)
-                {
-                    subscription.m_OnNext(frameCount);
-                }
+                subscription.m_OnNext(frameCount);
             }
         }
 
@@ -46,45 +54,25 @@ namespace UniRx
         private class FrameSubscription : System.IDisposable
         {
             internal Action<long> m_OnNext;
-            internal bool m_Disposed;
 
             public void Dispose()
             {
-                m_Disposed = true;
                 s_Subscriptions.Remove(this);
             }
         }
 
-        private class EveryUpdateObservable : IObservable<long>
+        private class AnonymousObservable<T> : IObservable<T>
         {
-            public System.IDisposable Subscribe(Action<long> onNext)
-            {
-                FrameSubscription subscription = new FrameSubscription { m_OnNext = onNext };
-                s_Subscriptions.Add(subscription);
-                return subscription;
-            }
-        }
+            private readonly Func<Action<T>, System.IDisposable> m_Subscribe;
 
-        private class WhereObservable<T> : IObservable<T>
-        {
-            private readonly IObservable<T> m_Source;
-            private readonly Func<T, bool> m_Predicate;
-
-            public WhereObservable(IObservable<T> source, Func<T, bool> predicate)
+            public AnonymousObservable(Func<Action<T>, System.IDisposable> subscribe)
             {
-                m_Source = source;
-                m_Predicate = predicate;
+                m_Subscribe = subscribe;
             }
 
             public System.IDisposable Subscribe(Action<T> onNext)
             {
-                return m_Source.Subscribe(value =>
-                {
-                    if (m_Predicate(value))
-                    {
-                        onNext(value);
-                    }
-                });
+                return m_Subscribe(onNext);
             }
         }
     }

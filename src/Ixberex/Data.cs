@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
 
@@ -71,9 +69,10 @@ namespace Ixberex
             data.OnDataLoadFinish();
         }
 
+        // Checked once a frame.
         protected void EnableAutoSave()
         {
-            TMonoSingleton<DataAutoSaver>.S.Add(Save);
+            UniRx.Observable.EveryUpdate().Subscribe(frame => Save());
         }
 
         private void Save()
@@ -86,27 +85,6 @@ namespace Ixberex
             PlayerPrefs.SetString(typeof(T).Name, JsonMapper.ToJson(data));
             PlayerPrefs.Save();
             recorder.isDirty = false;
-        }
-    }
-
-    /// <summary>
-    /// Runs the auto saves once a frame.
-    /// </summary>
-    internal class DataAutoSaver : TMonoSingleton<DataAutoSaver>
-    {
-        private readonly List<Action> m_Saves = new List<Action>();
-
-        internal void Add(Action save)
-        {
-            m_Saves.Add(save);
-        }
-
-        private void Update()
-        {
-            foreach (Action save in m_Saves)
-            {
-                save();
-            }
         }
     }
 }

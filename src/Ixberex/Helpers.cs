@@ -47,22 +47,17 @@ namespace Ixberex
         private static readonly string[] s_Units = { "", "K", "M", "B", "T" };
 
         /// <summary>
-        /// Short money text: 999 stays "999", 1234 is "1.23K", then M, B, T, and past T two
-        /// letters a thousand apart: "aa", "ab", ... "az", "ba"... Decimals are cut, not rounded.
+        /// Short money text (amounts are never negative): 999 stays "999", 1234 is "1.23K", then
+        /// M, B, T, and past T two letters a thousand apart: "aa", "ab", ... "az", "ba"... Decimals
+        /// are cut, not rounded.
         /// </summary>
         public static string FormatBigMoney(this BigInteger value)
         {
             string digits = value.ToString();
-            string sign = "";
-            if (digits.StartsWith("-"))
-            {
-                sign = "-";
-                digits = digits.Substring(1);
-            }
             int group = (digits.Length - 1) / 3;
             if (group == 0)
             {
-                return sign + digits;
+                return digits;
             }
             int intLength = digits.Length - group * 3;
             string fraction = digits.Substring(intLength, 2).TrimEnd('0');
@@ -76,7 +71,7 @@ namespace Ixberex
                 int k = group - s_Units.Length;
                 unit = new string(new char[] { (char)('a' + k / 26), (char)('a' + k % 26) });
             }
-            return sign + digits.Substring(0, intLength) + (fraction.Length > 0 ? "." + fraction : "") + unit;
+            return digits.Substring(0, intLength) + (fraction.Length > 0 ? "." + fraction : "") + unit;
         }
 
         public static string FormatBigBonus(BigInteger value)

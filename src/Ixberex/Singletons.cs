@@ -16,7 +16,7 @@ namespace Ixberex
             {
                 if (s_Instance == null)
                 {
-                    s_Instance = (T)Activator.CreateInstance(typeof(T), true);
+                    s_Instance = Activator.CreateInstance<T>();
                 }
                 return s_Instance;
             }
@@ -37,17 +37,12 @@ namespace Ixberex
             {
                 if (s_Instance == null)
                 {
-                    T instance = FindObjectOfType<T>();
-                    if (instance == null)
-                    {
-                        instance = new GameObject(typeof(T).Name).AddComponent<T>();
-                    }
-                    // Awake of the new instance may already have asked for S and set it up.
+                    s_Instance = FindObjectOfType<T>();
                     if (s_Instance == null)
                     {
-                        s_Instance = instance;
-                        instance.OnSingletonInit();
+                        s_Instance = new GameObject(typeof(T).Name).AddComponent<T>();
                     }
+                    s_Instance.OnSingletonInit();
                 }
                 return s_Instance;
             }

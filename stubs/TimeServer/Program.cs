@@ -5,41 +5,30 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading.Tasks;
 
 namespace TimeServer
 {
     public static class Program
     {
+        // The first argument is the port (0: any free one, printed).
         public static void Main(string[] args)
         {
-            int port = args.Length > 0 ? int.Parse(args[0]) : 8080;
-            TcpListener listener = new TcpListener(IPAddress.Loopback, port);
+            TcpListener listener = new TcpListener(IPAddress.Loopback, int.Parse(args[0]));
             listener.Start();
             Console.WriteLine("Time server listening on 127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
             while (true)
             {
-                TcpClient client = listener.AcceptTcpClient();
-                Task.Run(() => Answer(client));
-            }
-        }
-
-        private static void Answer(TcpClient client)
-        {
-            using (client)
-            using (NetworkStream stream = client.GetStream())
-            {
-                StreamReader reader = new StreamReader(stream, Encoding.ASCII);
-                // The request line and headers end with an empty line; the request itself does not matter.
-                string line;
-                while (!string.IsNullOrEmpty(line = reader.ReadLine()))
+                using (TcpClient client = listener.AcceptTcpClient())
+                using (NetworkStream stream = client.GetStream())
                 {
+                    StreamReader reader = new StreamReader(stream, Encoding.ASCII);
+                    // The request line and headers end with an empty line; the request itself does not matter.
+                    while (!string.IsNullOrEmpty(reader.ReadLine()))
+                    {
+                    }
+                    string body = "0=" + DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+                    stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n" + body));
                 }
-                byte[] body = Encoding.ASCII.GetBytes("0=" + DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
-                byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: text/plain\r\nContent-Length: "
-                    + body.Length + "\r\nConnection: close\r\n\r\n");
-                stream.Write(head, 0, head.Length);
-                stream.Write(body, 0, body.Length);
             }
         }
     }

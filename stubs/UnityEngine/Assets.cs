@@ -9,89 +9,48 @@ namespace UnityEngine
     {
         internal static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
 
-        // Resources/<path>.json or .txt beside the assembly as a TextAsset; otherwise a blank GameObject asset.
+        // Resources/<path>.json or .txt beside the assembly as a TextAsset; otherwise a blank GameObject asset, not in the scene.
         public static Object Load(string path)
         {
-            return (Object)LoadText(path) ?? Placeholder(typeof(GameObject), path);
-        }
-
-        public static T Load<T>(string path) where T : Object
-        {
-            if (typeof(T).IsAssignableFrom(typeof(TextAsset)))
-            {
-                TextAsset text = LoadText(path);
-                if (text != null || typeof(T) == typeof(TextAsset))
-                {
-                    return text as T;
-                }
-            }
-            return Placeholder(typeof(T) == typeof(Object) ? typeof(GameObject) : typeof(T), path) as T;
-        }
-
-        private static TextAsset LoadText(string path)
-        {
-            Object cached;
-            if (s_Cache.TryGetValue("text:" + path, out cached))
-            {
-                return (TextAsset)cached;
-            }
             string file = Path.Combine(AppContext.BaseDirectory, "Resources", path);
             foreach (string extension in new[] { ".json", ".txt" })
             {
                 if (File.Exists(file + extension))
                 {
-                    TextAsset text = new TextAsset(File.ReadAllText(file + extension));
-                    text.name = Path.GetFileName(path);
-                    s_Cache["text:" + path] = text;
-                    return text;
+                    return new TextAsset(File.ReadAllText(file + extension));
                 }
             }
-            return null;
+            return Placeholder(path, () => new GameObject(path, false));
         }
 
-        // Missing art is a blank placeholder named after the path; a GameObject asset is not in the scene.
-        private static Object Placeholder(Type type, string path)
+        public static T Load<T>(string path) where T : Object, new()
         {
-            string key = type.Name + ":" + path;
+            return Placeholder(path, () => new T());
+        }
+
+        // Missing art is a blank placeholder named after the path, one for each type and path.
+        private static T Placeholder<T>(string path, Func<T> create) where T : Object
+        {
+            string key = typeof(T).Name + ":" + path;
             Object asset;
             if (!s_Cache.TryGetValue(key, out asset))
             {
-                if (type == typeof(GameObject))
-                {
-                    asset = new GameObject(path, false, false);
-                }
-                else if (type == typeof(Sprite))
-                {
-                    asset = new Sprite();
-                }
-                else if (type == typeof(AudioClip))
-                {
-                    asset = new AudioClip();
-                }
-                else
-                {
-                    return null;
-                }
+                asset = create();
                 asset.name = path;
                 s_Cache[key] = asset;
             }
-            return asset;
+            return (T)asset;
         }
     }
 
     public class TextAsset : Object
     {
-        private readonly string m_Text;
-
         public TextAsset(string text)
         {
-            m_Text = text;
+            this.text = text;
         }
 
-        public string text
-        {
-            get { return m_Text; }
-        }
+        public string text { get; }
     }
 
     public sealed class Sprite : Object
@@ -104,36 +63,21 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        private AudioClip m_Clip;
-        private bool m_Loop;
-        private bool m_IsPlaying;
+        private bool m_Played;
 
-        public AudioClip clip
-        {
-            get { return m_Clip; }
-            set { m_Clip = value; }
-        }
+        public AudioClip clip { get; set; }
 
-        public bool loop
-        {
-            get { return m_Loop; }
-            set { m_Loop = value; }
-        }
+        public bool loop { get; set; }
 
-        // The clips are blank (no length): only a looping one goes on playing, until Stop.
+        // The clips are blank (no length): only a looping one goes on playing.
         public bool isPlaying
         {
-            get { return m_IsPlaying && m_Loop; }
+            get { return m_Played && loop; }
         }
 
         public void Play()
         {
-            m_IsPlaying = true;
-        }
-
-        public void Stop()
-        {
-            m_IsPlaying = false;
+            m_Played = true;
         }
     }
 
@@ -141,34 +85,20 @@ namespace UnityEngine
     {
         public static Shader Find(string name)
         {
-            Shader shader = new Shader();
-            shader.name = name;
-            return shader;
+            return new Shader();
         }
     }
 
     public class Material : Object
     {
-        private Shader m_Shader;
         private readonly Dictionary<string, Vector2> m_Offsets = new Dictionary<string, Vector2>();
 
         public Material(Shader shader)
         {
-            m_Shader = shader;
+            this.shader = shader;
         }
 
-        public Material(Material source)
-        {
-            name = source.name;
-            m_Shader = source.m_Shader;
-            m_Offsets = new Dictionary<string, Vector2>(source.m_Offsets);
-        }
-
-        public Shader shader
-        {
-            get { return m_Shader; }
-            set { m_Shader = value; }
-        }
+        public Shader shader { get; set; }
 
         public void SetTextureOffset(string name, Vector2 value)
         {
@@ -177,71 +107,36 @@ namespace UnityEngine
 
         public Vector2 GetTextureOffset(string name)
         {
-            Vector2 value;
-            return m_Offsets.TryGetValue(name, out value) ? value : Vector2.zero;
+            return m_Offsets.GetValueOrDefault(name);
         }
     }
 
     public class Renderer : Component
     {
-        private bool m_Enabled = true;
-        [NonSerialized] private Material[] m_Materials;
-
-        public bool enabled
-        {
-            get { return m_Enabled; }
-            set { m_Enabled = value; }
-        }
-
-        // This renderer's own copies, made on first use.
-        public Material[] materials
-        {
-            get
-            {
-                if (m_Materials == null)
-                {
-                    m_Materials = new[] { new Material(Shader.Find("Standard")) };
-                }
-                return m_Materials;
-            }
-        }
+        // This renderer's own copies (read-only: a copy made by Instantiate gets its own).
+        public Material[] materials { get; } = { new Material(Shader.Find("Standard")) };
     }
 
     public class Animator : Behaviour
     {
-        private string m_State;
-        private int m_Layer;
-        private float m_NormalizedTime;
-
+        // Nothing is animated here.
         public void Play(string stateName, int layer, float normalizedTime)
         {
-            m_State = stateName;
-            m_Layer = layer;
-            m_NormalizedTime = normalizedTime;
         }
     }
 
     public class ParticleSystem : Component
     {
-        [NonSerialized] private readonly Dictionary<int, Transform> m_Planes = new Dictionary<int, Transform>();
-
         public CollisionModule collision
         {
-            get { return new CollisionModule(this); }
+            get { return new CollisionModule(); }
         }
 
+        // No particles fly here: there is nothing to collide.
         public struct CollisionModule
         {
-            private readonly ParticleSystem m_System;
-
-            internal CollisionModule(ParticleSystem system)
-            {
-                m_System = system;
-            }
-
             public void SetPlane(int index, Transform transform)
             {
-                m_System.m_Planes[index] = transform;
             }
         }
     }

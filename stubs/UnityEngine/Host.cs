@@ -11,9 +11,7 @@ namespace UnityEngine
         {
             Time.frameCount++;
             Time.deltaTime = deltaTime;
-            Time.unscaledDeltaTime = deltaTime;
             Time.time += deltaTime;
-            Time.unscaledTime += deltaTime;
             Scene.RunBehaviours();
             Scene.StepCoroutines();
             DG.Tweening.TweenRunner.Step(deltaTime);
@@ -30,11 +28,10 @@ namespace UnityEngine
             Input.s_Keys.Add(key);
         }
 
-        // Input.GetMouseButtonDown/GetMouseButton(button) are true during the next Step, at that position.
+        // Input.GetMouseButtonDown(button) is true during the next Step; nothing reads the position.
         public static void PressMouse(int button, Vector3 position)
         {
             Input.s_Buttons.Add(button);
-            Input.mousePosition = position;
         }
 
         public static void Reset()
@@ -42,12 +39,9 @@ namespace UnityEngine
             Scene.Clear();
             Time.frameCount = 0;
             Time.deltaTime = 0f;
-            Time.unscaledDeltaTime = 0f;
             Time.time = 0f;
-            Time.unscaledTime = 0f;
             Input.s_Keys.Clear();
             Input.s_Buttons.Clear();
-            Input.mousePosition = Vector3.zero;
             DG.Tweening.TweenRunner.Clear();
             UniRx.Observable.Clear();
             AdNetwork.AdNetworkSdk.Reset();
@@ -60,17 +54,19 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static int frameCount { get; internal set; }
+
+        // No time scale here.
+        public static float unscaledTime
+        {
+            get { return time; }
+        }
     }
 
     public static class Input
     {
         internal static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
         internal static readonly HashSet<int> s_Buttons = new HashSet<int>();
-
-        public static Vector3 mousePosition { get; internal set; }
 
         public static bool GetKeyDown(KeyCode key)
         {
@@ -81,28 +77,16 @@ namespace UnityEngine
         {
             return s_Buttons.Contains(button);
         }
-
-        // A press lasts one frame here.
-        public static bool GetMouseButton(int button)
-        {
-            return s_Buttons.Contains(button);
-        }
     }
 
     public enum KeyCode
     {
-        None = 0,
-        Return = 13,
         Escape = 27,
-        Space = 32,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        A = 97,
+        B = 98,
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float m_Seconds;
 
@@ -112,7 +96,7 @@ namespace UnityEngine
         }
     }
 
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         internal volatile bool m_IsDone;
 
@@ -122,17 +106,17 @@ namespace UnityEngine
         }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour m_Owner;
-        internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
+        internal readonly IEnumerator m_Routine;
         internal object m_Wait;
         internal float m_ResumeAt;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             m_Owner = owner;
-            m_Stack.Push(routine);
+            m_Routine = routine;
         }
     }
 }

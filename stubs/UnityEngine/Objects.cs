@@ -2,47 +2,32 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute
     {
     }
 
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public sealed class HeaderAttribute : Attribute
     {
-        public readonly string header;
-
         public HeaderAttribute(string header)
         {
-            this.header = header;
         }
     }
 
     public class Object
     {
-        [NonSerialized] internal bool m_Destroyed;
-        private string m_Name;
+        internal bool m_Destroyed;
 
-        public virtual string name
-        {
-            get { return m_Name; }
-            set { m_Name = value; }
-        }
+        public virtual string name { get; set; }
 
         // As in Unity, a destroyed object compares equal to null.
         public static bool operator ==(Object a, Object b)
         {
             bool aNull = (object)a == null || a.m_Destroyed;
             bool bNull = (object)b == null || b.m_Destroyed;
-            if (aNull || bNull)
-            {
-                return aNull && bNull;
-            }
-            return ReferenceEquals(a, b);
+            return aNull || bNull ? aNull && bNull : ReferenceEquals(a, b);
         }
 
         public static bool operator !=(Object a, Object b)
@@ -55,39 +40,23 @@ namespace UnityEngine
             return Instantiate(original, null);
         }
 
+        // The project only copies GameObjects.
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            GameObject source = original as GameObject;
-            Component component = original as Component;
-            if (component != null)
-            {
-                source = component.gameObject;
-            }
-            if (source == null)
-            {
-                Material material = original as Material;
-                return (T)(material != null ? new Material(material) : original.MemberwiseClone());
-            }
-            Dictionary<Object, Object> map = Scene.Copy(source, parent);
-            return (T)map[original];
+            return (T)(Object)Scene.Copy((GameObject)(Object)original, parent);
         }
 
         // Takes effect at the end of the frame.
         public static void Destroy(Object obj)
         {
-            Scene.MarkDestroy(obj);
-        }
-
-        // There is one scene only: nothing to do.
-        public static void DontDestroyOnLoad(Object target)
-        {
+            Scene.s_PendingDestroy.Add(obj);
         }
 
         public static T FindObjectOfType<T>() where T : Object
         {
             foreach (GameObject go in Scene.s_Objects)
             {
-                if (!go.m_Destroyed && go.activeInHierarchy)
+                if (go.activeInHierarchy)
                 {
                     foreach (Component c in go.m_Components)
                     {
@@ -104,25 +73,20 @@ namespace UnityEngine
 
     public sealed class GameObject : Object
     {
-        [NonSerialized] internal readonly List<Component> m_Components = new List<Component>();
-        [NonSerialized] internal Transform m_Transform;
-        [NonSerialized] internal bool m_ActiveSelf = true;
-        [NonSerialized] internal bool m_InScene;
-        private string m_Tag = "Untagged";
-        private int m_Layer;
+        internal readonly List<Component> m_Components = new List<Component>();
+        internal Transform m_Transform;
+        internal bool m_ActiveSelf = true;
+        internal bool m_InScene;
 
-        public GameObject() : this("New Game Object")
+        public GameObject(string name) : this(name, true)
         {
         }
 
-        public GameObject(string name) : this(name, true, false)
-        {
-        }
-
-        internal GameObject(string name, bool inScene, bool rect)
+        // Every object has a RectTransform here: the UI objects need one, and nothing asks the others for a plain Transform.
+        internal GameObject(string name, bool inScene)
         {
             this.name = name;
-            m_Transform = rect ? new RectTransform() : new Transform();
+            m_Transform = new RectTransform();
             m_Transform.m_GameObject = this;
             m_Components.Add(m_Transform);
             m_InScene = inScene;
@@ -142,17 +106,9 @@ namespace UnityEngine
             get { return m_Transform; }
         }
 
-        public string tag
-        {
-            get { return m_Tag; }
-            set { m_Tag = value; }
-        }
+        public string tag { get; set; } = "Untagged";
 
-        public int layer
-        {
-            get { return m_Layer; }
-            set { m_Layer = value; }
-        }
+        public int layer { get; set; }
 
         public bool activeSelf
         {
@@ -188,22 +144,10 @@ namespace UnityEngine
 
         internal Component AddComponent(Type type, bool fill)
         {
-            if (typeof(Transform).IsAssignableFrom(type))
-            {
-                if (type == typeof(RectTransform))
-                {
-                    MakeRect();
-                }
-                return m_Transform;
-            }
-            if (typeof(UIBehaviour).IsAssignableFrom(type))
-            {
-                MakeRect();
-            }
             Component c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = this;
             m_Components.Add(c);
-            if (c is Collider collider)
+            if (c is BoxCollider collider)
             {
                 Physics.s_Colliders.Add(collider);
             }
@@ -222,88 +166,42 @@ namespace UnityEngine
             return c;
         }
 
-        // Objects carrying a UI component have a RectTransform: the plain one is replaced.
-        internal void MakeRect()
-        {
-            if (m_Transform is RectTransform)
-            {
-                return;
-            }
-            Transform old = m_Transform;
-            RectTransform rt = new RectTransform();
-            rt.m_GameObject = this;
-            rt.m_LocalPosition = old.m_LocalPosition;
-            rt.m_LocalEuler = old.m_LocalEuler;
-            rt.m_LocalScale = old.m_LocalScale;
-            rt.m_Parent = old.m_Parent;
-            if ((object)old.m_Parent != null)
-            {
-                List<Transform> siblings = old.m_Parent.m_Children;
-                siblings[siblings.IndexOf(old)] = rt;
-            }
-            rt.m_Children.AddRange(old.m_Children);
-            foreach (Transform child in rt.m_Children)
-            {
-                child.m_Parent = rt;
-            }
-            m_Components[m_Components.IndexOf(old)] = rt;
-            m_Transform = rt;
-            old.m_Destroyed = true;
-        }
-
         // As the prefab would have it: an absent component is added.
         public T GetComponent<T>()
         {
             return (T)(object)GetComponent(typeof(T));
         }
 
-        public Component GetComponent(Type type)
+        internal Component GetComponent(Type type)
         {
-            foreach (Component c in m_Components)
-            {
-                if (!c.m_Destroyed && type.IsInstanceOfType(c))
-                {
-                    return c;
-                }
-            }
-            if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
-            {
-                return AddComponent(type, true);
-            }
-            return null;
+            return Own(type) ?? AddComponent(type, true);
         }
 
-        internal Component FindInChildren(Type type)
+        private Component Own(Type type)
         {
-            foreach (Component c in m_Components)
+            return m_Components.Find(c => !c.m_Destroyed && type.IsInstanceOfType(c));
+        }
+
+        private Component FindInChildren(Type type)
+        {
+            Component found = Own(type);
+            for (int i = 0; (object)found == null && i < m_Transform.m_Children.Count; i++)
             {
-                if (!c.m_Destroyed && type.IsInstanceOfType(c))
-                {
-                    return c;
-                }
+                found = m_Transform.m_Children[i].m_GameObject.FindInChildren(type);
             }
-            foreach (Transform child in m_Transform.m_Children)
-            {
-                Component found = child.m_GameObject.FindInChildren(type);
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return null;
+            return found;
         }
 
         // Searches this object and its children; an absent component is added to this object.
         public T GetComponentInChildren<T>()
         {
-            Component found = FindInChildren(typeof(T));
-            return (T)(object)(found ?? GetComponent(typeof(T)));
+            return (T)(object)(FindInChildren(typeof(T)) ?? AddComponent(typeof(T), true));
         }
     }
 
     public class Component : Object
     {
-        [NonSerialized] internal GameObject m_GameObject;
+        internal GameObject m_GameObject;
 
         public GameObject gameObject
         {
@@ -324,17 +222,11 @@ namespace UnityEngine
         public string tag
         {
             get { return m_GameObject.tag; }
-            set { m_GameObject.tag = value; }
         }
 
         public T GetComponent<T>()
         {
             return m_GameObject.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return m_GameObject.GetComponent(type);
         }
 
         public T GetComponentInChildren<T>()
@@ -345,25 +237,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        private bool m_Enabled = true;
-
-        public bool enabled
-        {
-            get { return m_Enabled; }
-            set
-            {
-                if (m_Enabled == value)
-                {
-                    return;
-                }
-                m_Enabled = value;
-                MonoBehaviour mb = this as MonoBehaviour;
-                if (mb != null && m_GameObject.activeInHierarchy && mb.m_Awoken)
-                {
-                    Scene.Call(mb, value ? Scene.OnEnable : Scene.OnDisable);
-                }
-            }
-        }
+        public bool enabled { get; set; } = true;
     }
 
     public class MonoBehaviour : Behaviour

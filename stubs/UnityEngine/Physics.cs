@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's physics: box and sphere colliders, overlap and ray queries, rigidbodies moved by velocity, layers.
+// Stand-in for the Unity engine's physics: box colliders, overlap and ray queries, rigidbodies moved by velocity, layers.
 using System;
 using System.Collections.Generic;
 
@@ -6,93 +6,40 @@ namespace UnityEngine
 {
     public struct Ray
     {
-        private Vector3 m_Origin;
-        private Vector3 m_Direction;
-
         public Ray(Vector3 origin, Vector3 direction)
         {
-            m_Origin = origin;
-            m_Direction = direction.normalized;
+            this.origin = origin;
+            this.direction = direction.normalized;
         }
 
-        public Vector3 origin
-        {
-            get { return m_Origin; }
-        }
+        public Vector3 origin { get; }
 
-        public Vector3 direction
-        {
-            get { return m_Direction; }
-        }
+        public Vector3 direction { get; }
     }
 
     public struct RaycastHit
     {
         public float distance { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public Collider collider { get; internal set; }
-
-        public Transform transform
-        {
-            get { return collider == null ? null : collider.transform; }
-        }
     }
 
     public class Collider : Component
     {
-        private bool m_Enabled = true;
-
-        public bool enabled
-        {
-            get { return m_Enabled; }
-            set { m_Enabled = value; }
-        }
-
-        internal Vector3 WorldCenter(Vector3 center)
-        {
-            return transform.position + Vector3.Scale(center, transform.localScale);
-        }
-
-        internal virtual bool Overlaps(Vector3 point, float radius)
-        {
-            return false;
-        }
-
-        // Distance along the ray to the surface; a ray starting inside misses, as in Unity.
-        internal virtual bool Cast(Ray ray, out float distance)
-        {
-            distance = 0f;
-            return false;
-        }
     }
 
+    // The only shape the project's code adds.
     public class BoxCollider : Collider
     {
-        private Vector3 m_Size = Vector3.one;
-        private Vector3 m_Center;
-
-        public Vector3 size
-        {
-            get { return m_Size; }
-            set { m_Size = value; }
-        }
-
-        public Vector3 center
-        {
-            get { return m_Center; }
-            set { m_Center = value; }
-        }
+        public Vector3 size { get; set; } = Vector3.one;
 
         private void Bounds(out Vector3 min, out Vector3 max)
         {
-            Vector3 c = WorldCenter(m_Center);
-            Vector3 s = Vector3.Scale(m_Size, transform.localScale) * 0.5f;
+            Vector3 s = Vector3.Scale(size, transform.localScale) * 0.5f;
             Vector3 half = new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z));
-            min = c - half;
-            max = c + half;
+            min = transform.position - half;
+            max = transform.position + half;
         }
 
-        internal override bool Overlaps(Vector3 point, float radius)
+        internal bool Overlaps(Vector3 point, float radius)
         {
             Vector3 min, max;
             Bounds(out min, out max);
@@ -100,7 +47,8 @@ namespace UnityEngine
             return (closest - point).sqrMagnitude <= radius * radius;
         }
 
-        internal override bool Cast(Ray ray, out float distance)
+        // Distance along the ray to the surface; a ray starting inside misses, as in Unity.
+        internal bool Cast(Ray ray, out float distance)
         {
             Vector3 min, max;
             Bounds(out min, out max);
@@ -133,55 +81,9 @@ namespace UnityEngine
         }
     }
 
-    public class SphereCollider : Collider
-    {
-        private float m_Radius = 0.5f;
-        private Vector3 m_Center;
-
-        public float radius
-        {
-            get { return m_Radius; }
-            set { m_Radius = value; }
-        }
-
-        public Vector3 center
-        {
-            get { return m_Center; }
-            set { m_Center = value; }
-        }
-
-        private float WorldRadius()
-        {
-            Vector3 s = transform.localScale;
-            return m_Radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
-        }
-
-        internal override bool Overlaps(Vector3 point, float radius)
-        {
-            return Vector3.Distance(WorldCenter(m_Center), point) <= radius + WorldRadius();
-        }
-
-        internal override bool Cast(Ray ray, out float distance)
-        {
-            Vector3 oc = ray.origin - WorldCenter(m_Center);
-            float r = WorldRadius();
-            float b = oc.x * ray.direction.x + oc.y * ray.direction.y + oc.z * ray.direction.z;
-            float c = oc.sqrMagnitude - r * r;
-            float disc = b * b - c;
-            distance = -b - MathF.Sqrt(Math.Max(disc, 0f));
-            return c > 0f && disc >= 0f && distance >= 0f;
-        }
-    }
-
     public class Rigidbody : Component
     {
-        private Vector3 m_Velocity;
-
-        public Vector3 velocity
-        {
-            get { return m_Velocity; }
-            set { m_Velocity = value; }
-        }
+        public Vector3 velocity { get; set; }
     }
 
     public struct LayerMask
@@ -198,10 +100,6 @@ namespace UnityEngine
             int layer;
             if (!s_Layers.TryGetValue(layerName, out layer))
             {
-                if (s_NextLayer > 31)
-                {
-                    return -1;
-                }
                 layer = s_NextLayer++;
                 s_Layers[layerName] = layer;
             }
@@ -211,18 +109,18 @@ namespace UnityEngine
 
     public static class Physics
     {
-        internal static readonly List<Collider> s_Colliders = new List<Collider>();
+        internal static readonly List<BoxCollider> s_Colliders = new List<BoxCollider>();
         internal static readonly List<Rigidbody> s_Bodies = new List<Rigidbody>();
 
-        private static bool Queryable(Collider c, int layerMask)
+        private static bool Queryable(BoxCollider c, int layerMask)
         {
-            return !c.m_Destroyed && c.enabled && c.gameObject.activeInHierarchy && (layerMask & (1 << c.gameObject.layer)) != 0;
+            return c.gameObject.activeInHierarchy && (layerMask & (1 << c.gameObject.layer)) != 0;
         }
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
         {
             List<Collider> found = new List<Collider>();
-            foreach (Collider c in s_Colliders)
+            foreach (BoxCollider c in s_Colliders)
             {
                 if (Queryable(c, layerMask) && c.Overlaps(position, radius))
                 {
@@ -236,13 +134,13 @@ namespace UnityEngine
         {
             hitInfo = new RaycastHit();
             bool hit = false;
-            foreach (Collider c in s_Colliders)
+            foreach (BoxCollider c in s_Colliders)
             {
                 float distance;
                 if (Queryable(c, layerMask) && c.Cast(ray, out distance) && distance <= maxDistance && (!hit || distance < hitInfo.distance))
                 {
                     hit = true;
-                    hitInfo = new RaycastHit { distance = distance, point = ray.origin + ray.direction * distance, collider = c };
+                    hitInfo = new RaycastHit { distance = distance };
                 }
             }
             return hit;
@@ -250,9 +148,9 @@ namespace UnityEngine
 
         internal static void StepBodies(float deltaTime)
         {
-            foreach (Rigidbody body in s_Bodies.ToArray())
+            foreach (Rigidbody body in s_Bodies)
             {
-                if (!body.m_Destroyed && body.gameObject.activeInHierarchy)
+                if (body.gameObject.activeInHierarchy)
                 {
                     body.transform.position += body.velocity * deltaTime;
                 }

@@ -3,20 +3,15 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
-using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
 {
+    // Only named in a signature.
     public enum LogType
     {
-        Error = 0,
-        Assert = 1,
-        Warning = 2,
-        Log = 3,
-        Exception = 4,
     }
 
     public static class Debug
@@ -42,19 +37,15 @@ namespace UnityEngine
         }
     }
 
-    // One JSON file in the folder named by PLAYERPREFS_DIR (default: under the local app data), written on each change.
+    // One JSON file in the folder named by PLAYERPREFS_DIR (default: under the local app data), written by Save.
     public static class PlayerPrefs
     {
         internal static Dictionary<string, string> s_Values;
-        private static readonly JsonSerializerOptions s_Options = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
         private static string FilePath()
         {
-            string dir = Environment.GetEnvironmentVariable("PLAYERPREFS_DIR");
-            if (string.IsNullOrEmpty(dir))
-            {
-                dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "UnityStandIn", "PlayerPrefs");
-            }
+            string dir = Environment.GetEnvironmentVariable("PLAYERPREFS_DIR")
+                ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "UnityStandIn", "PlayerPrefs");
             return Path.Combine(dir, "PlayerPrefs.json");
         }
 
@@ -72,37 +63,19 @@ namespace UnityEngine
 
         public static string GetString(string key, string defaultValue)
         {
-            string value;
-            return Values().TryGetValue(key, out value) ? value : defaultValue;
-        }
-
-        public static string GetString(string key)
-        {
-            return GetString(key, "");
+            return Values().GetValueOrDefault(key, defaultValue);
         }
 
         public static void SetString(string key, string value)
         {
             Values()[key] = value;
-            Save();
-        }
-
-        public static bool HasKey(string key)
-        {
-            return Values().ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Values().Remove(key);
-            Save();
         }
 
         public static void Save()
         {
             string file = FilePath();
             Directory.CreateDirectory(Path.GetDirectoryName(file));
-            File.WriteAllText(file, JsonSerializer.Serialize(Values(), s_Options));
+            File.WriteAllText(file, JsonSerializer.Serialize(Values()));
         }
     }
 }
@@ -115,46 +88,38 @@ namespace UnityEngine.Networking
     }
 
     // A real GET through HttpClient (the default handler honours http_proxy), run on a background task.
+    // The results are written before the operation's volatile done flag, so a reader that saw it done sees them.
     public class UnityWebRequest
     {
         private static readonly HttpClient s_Client = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
 
-        private readonly string m_Url;
+        private string m_Url;
         private readonly AsyncOperation m_Operation = new AsyncOperation();
-        private readonly DownloadHandler m_DownloadHandler = new DownloadHandler();
-        private volatile bool m_IsNetworkError;
-        private long m_ResponseCode;
 
-        // Seconds; 0 waits for ever.
+        // Seconds; the code always sets it.
         public int timeout { get; set; }
-
-        private UnityWebRequest(string url)
-        {
-            m_Url = url;
-        }
 
         public static UnityWebRequest Get(string uri)
         {
-            return new UnityWebRequest(uri);
+            return new UnityWebRequest { m_Url = uri };
         }
 
         public AsyncOperation Send()
         {
-            int seconds = timeout;
             Task.Run(async () =>
             {
                 try
                 {
-                    using (CancellationTokenSource cts = seconds > 0 ? new CancellationTokenSource(TimeSpan.FromSeconds(seconds)) : new CancellationTokenSource())
+                    using (CancellationTokenSource cts = new CancellationTokenSource(TimeSpan.FromSeconds(timeout)))
                     using (HttpResponseMessage response = await s_Client.GetAsync(m_Url, cts.Token))
                     {
-                        m_DownloadHandler.text = await response.Content.ReadAsStringAsync(cts.Token);
-                        Interlocked.Exchange(ref m_ResponseCode, (long)response.StatusCode);
+                        downloadHandler.text = await response.Content.ReadAsStringAsync(cts.Token);
+                        responseCode = (long)response.StatusCode;
                     }
                 }
                 catch (Exception)
                 {
-                    m_IsNetworkError = true;
+                    isNetworkError = true;
                 }
                 m_Operation.m_IsDone = true;
             });
@@ -166,27 +131,17 @@ namespace UnityEngine.Networking
             get { return m_Operation.isDone; }
         }
 
-        public bool isNetworkError
-        {
-            get { return m_IsNetworkError; }
-        }
+        public bool isNetworkError { get; private set; }
 
-        public long responseCode
-        {
-            get { return Interlocked.Read(ref m_ResponseCode); }
-        }
+        public long responseCode { get; private set; }
 
-        public DownloadHandler downloadHandler
-        {
-            get { return m_DownloadHandler; }
-        }
+        public DownloadHandler downloadHandler { get; } = new DownloadHandler();
     }
 }
 
 namespace AOT
 {
     // Marks a static method that native code calls back.
-    [AttributeUsage(AttributeTargets.Method)]
     public class MonoPInvokeCallbackAttribute : Attribute
     {
         public MonoPInvokeCallbackAttribute(Type type)

@@ -6,61 +6,33 @@ namespace UnityEngine
 {
     public class Transform : Component
     {
-        [NonSerialized] internal Transform m_Parent;
-        [NonSerialized] internal readonly List<Transform> m_Children = new List<Transform>();
-        [NonSerialized] internal Vector3 m_LocalPosition;
-        [NonSerialized] internal Vector3 m_LocalEuler;
-        [NonSerialized] internal Vector3 m_LocalScale = Vector3.one;
+        internal Transform m_Parent;
+        internal readonly List<Transform> m_Children = new List<Transform>();
 
-        public Vector3 localPosition
-        {
-            get { return m_LocalPosition; }
-            set { m_LocalPosition = value; }
-        }
+        public Vector3 localPosition { get; set; }
 
         public Vector3 position
         {
-            get { return (object)m_Parent == null ? m_LocalPosition : m_Parent.position + m_LocalPosition; }
-            set { m_LocalPosition = (object)m_Parent == null ? value : value - m_Parent.position; }
+            get { return (object)m_Parent == null ? localPosition : m_Parent.position + localPosition; }
+            set { localPosition = (object)m_Parent == null ? value : value - m_Parent.position; }
         }
 
-        public Vector3 localEulerAngles
-        {
-            get { return m_LocalEuler; }
-            set { m_LocalEuler = value; }
-        }
-
-        public Vector3 eulerAngles
-        {
-            get { return m_LocalEuler; }
-            set { m_LocalEuler = value; }
-        }
+        public Vector3 eulerAngles { get; set; }
 
         public Quaternion localRotation
         {
-            get { return Quaternion.Euler(m_LocalEuler); }
-            set { m_LocalEuler = value.eulerAngles; }
+            set { eulerAngles = value.eulerAngles; }
         }
 
-        public Quaternion rotation
-        {
-            get { return Quaternion.Euler(m_LocalEuler); }
-            set { m_LocalEuler = value.eulerAngles; }
-        }
-
-        public Vector3 localScale
-        {
-            get { return m_LocalScale; }
-            set { m_LocalScale = value; }
-        }
+        public Vector3 localScale { get; set; } = Vector3.one;
 
         // Unity's convention: yaw about y, then pitch about x; roll does not move the forward axis.
         public Vector3 forward
         {
             get
             {
-                float pitch = m_LocalEuler.x * Mathf.Deg2Rad;
-                float yaw = m_LocalEuler.y * Mathf.Deg2Rad;
+                float pitch = eulerAngles.x * Mathf.Deg2Rad;
+                float yaw = eulerAngles.y * Mathf.Deg2Rad;
                 return new Vector3(MathF.Sin(yaw) * MathF.Cos(pitch), -MathF.Sin(pitch), MathF.Cos(yaw) * MathF.Cos(pitch));
             }
             set
@@ -72,13 +44,12 @@ namespace UnityEngine
                 }
                 float yaw = MathF.Atan2(value.x, value.z) * Mathf.Rad2Deg;
                 float pitch = -MathF.Asin(value.y / length) * Mathf.Rad2Deg;
-                m_LocalEuler = new Vector3(pitch, yaw, 0f);
+                eulerAngles = new Vector3(pitch, yaw, 0f);
             }
         }
 
         public Transform parent
         {
-            get { return m_Parent; }
             set { SetParent(value); }
         }
 
@@ -124,34 +95,9 @@ namespace UnityEngine
         {
             while (m_Children.Count <= index)
             {
-                GameObject child = new GameObject("Child" + m_Children.Count, m_GameObject.m_InScene, this is RectTransform);
-                child.m_Transform.Link(this);
+                new GameObject("Child" + m_Children.Count, m_GameObject.m_InScene).m_Transform.Link(this);
             }
             return m_Children[index];
-        }
-
-        // A name or a path of names ("a/b"); null when absent.
-        public Transform Find(string n)
-        {
-            Transform current = this;
-            foreach (string part in n.Split('/'))
-            {
-                Transform next = null;
-                foreach (Transform child in current.m_Children)
-                {
-                    if (child.name == part)
-                    {
-                        next = child;
-                        break;
-                    }
-                }
-                if (next == null)
-                {
-                    return null;
-                }
-                current = next;
-            }
-            return current;
         }
     }
 

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's UI: events, pointer handlers, Graphic/Text/Image, Selectable/Button/Toggle, ScrollRect.
 using System.Collections.Generic;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine.Events
 {
@@ -9,11 +8,7 @@ namespace UnityEngine.Events
 
     public delegate void UnityAction<T0>(T0 arg0);
 
-    public abstract class UnityEventBase
-    {
-    }
-
-    public class UnityEvent : UnityEventBase
+    public class UnityEvent
     {
         private readonly List<UnityAction> m_Calls = new List<UnityAction>();
 
@@ -36,18 +31,13 @@ namespace UnityEngine.Events
         }
     }
 
-    public class UnityEvent<T0> : UnityEventBase
+    public class UnityEvent<T0>
     {
         private readonly List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call)
         {
             m_Calls.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            m_Calls.Remove(call);
         }
 
         public void Invoke(T0 arg0)
@@ -62,16 +52,12 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler
-    {
-    }
-
-    public interface IPointerDownHandler : IEventSystemHandler
+    public interface IPointerDownHandler
     {
         void OnPointerDown(PointerEventData eventData);
     }
 
-    public interface IPointerUpHandler : IEventSystemHandler
+    public interface IPointerUpHandler
     {
         void OnPointerUp(PointerEventData eventData);
     }
@@ -79,54 +65,27 @@ namespace UnityEngine.EventSystems
     public class PointerEventData
     {
     }
-
-    // Base of the UI components: an object carrying one has a RectTransform.
-    public abstract class UIBehaviour : MonoBehaviour
-    {
-    }
 }
 
 namespace UnityEngine.UI
 {
-    public abstract class Graphic : UIBehaviour
+    public abstract class Graphic : MonoBehaviour
     {
-        private Color m_Color = Color.white;
-
-        public Color color
-        {
-            get { return m_Color; }
-            set { m_Color = value; }
-        }
+        public Color color { get; set; } = Color.white;
     }
 
     public class Text : Graphic
     {
-        private string m_Text = "";
-        private int m_FontSize = 14;
+        public string text { get; set; } = "";
 
-        public string text
-        {
-            get { return m_Text; }
-            set { m_Text = value; }
-        }
-
-        public int fontSize
-        {
-            get { return m_FontSize; }
-            set { m_FontSize = value; }
-        }
+        public int fontSize { get; set; }
     }
 
     public class Image : Graphic
     {
-        private Sprite m_Sprite;
         private float m_FillAmount = 1f;
 
-        public Sprite sprite
-        {
-            get { return m_Sprite; }
-            set { m_Sprite = value; }
-        }
+        public Sprite sprite { get; set; }
 
         public float fillAmount
         {
@@ -140,51 +99,29 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Selectable : UIBehaviour
+    public class Selectable : MonoBehaviour
     {
-        private bool m_Interactable = true;
-
-        public bool interactable
-        {
-            get { return m_Interactable; }
-            set { m_Interactable = value; }
-        }
+        public bool interactable { get; set; } = true;
     }
 
     public class Button : Selectable
     {
-        public class ButtonClickedEvent : UnityEvent
-        {
-        }
-
-        private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-
-        public ButtonClickedEvent onClick
-        {
-            get { return m_OnClick; }
-        }
+        // Read-only: a copy made by Instantiate gets its own, without the original's listeners.
+        public UnityEvent onClick { get; } = new UnityEvent();
     }
 
     public class Toggle : Selectable
     {
     }
 
-    public class ScrollRect : UIBehaviour
+    public class ScrollRect : MonoBehaviour
     {
-        public class ScrollRectEvent : UnityEvent<Vector2>
-        {
-        }
-
         // Filled like any serialized reference: a child of the scroll view.
         public RectTransform content;
 
-        private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
         private float m_HorizontalNormalizedPosition;
 
-        public ScrollRectEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-        }
+        public UnityEvent<Vector2> onValueChanged { get; } = new UnityEvent<Vector2>();
 
         // As in Unity, setting the position raises onValueChanged.
         public float horizontalNormalizedPosition
@@ -193,7 +130,7 @@ namespace UnityEngine.UI
             set
             {
                 m_HorizontalNormalizedPosition = value;
-                m_OnValueChanged.Invoke(new Vector2(value, 0f));
+                onValueChanged.Invoke(new Vector2(value, 0f));
             }
         }
     }

@@ -13,11 +13,6 @@ namespace UnityEngine
             this.x = x;
             this.y = y;
         }
-
-        public static Vector2 zero
-        {
-            get { return new Vector2(0f, 0f); }
-        }
     }
 
     public struct Vector3
@@ -46,11 +41,6 @@ namespace UnityEngine
         public static Vector3 up
         {
             get { return new Vector3(0f, 1f, 0f); }
-        }
-
-        public static Vector3 forward
-        {
-            get { return new Vector3(0f, 0f, 1f); }
         }
 
         public float sqrMagnitude
@@ -98,17 +88,7 @@ namespace UnityEngine
             return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         }
 
-        public static Vector3 operator -(Vector3 a)
-        {
-            return new Vector3(-a.x, -a.y, -a.z);
-        }
-
         public static Vector3 operator *(Vector3 a, float d)
-        {
-            return new Vector3(a.x * d, a.y * d, a.z * d);
-        }
-
-        public static Vector3 operator *(float d, Vector3 a)
         {
             return new Vector3(a.x * d, a.y * d, a.z * d);
         }
@@ -128,29 +108,16 @@ namespace UnityEngine
         {
             return !(a == b);
         }
-
-        public override string ToString()
-        {
-            return string.Format("({0:F2}, {1:F2}, {2:F2})", x, y, z);
-        }
     }
 
     // Keeps the Euler angles it was made from.
     public struct Quaternion
     {
-        private Vector3 m_Euler;
-
-        public Vector3 eulerAngles
-        {
-            get { return m_Euler; }
-            set { m_Euler = value; }
-        }
+        public Vector3 eulerAngles { get; private set; }
 
         public static Quaternion Euler(Vector3 euler)
         {
-            Quaternion q = new Quaternion();
-            q.m_Euler = euler;
-            return q;
+            return new Quaternion { eulerAngles = euler };
         }
     }
 
@@ -169,10 +136,6 @@ namespace UnityEngine
             this.a = a;
         }
 
-        public Color(float r, float g, float b) : this(r, g, b, 1f)
-        {
-        }
-
         public static Color white
         {
             get { return new Color(1f, 1f, 1f, 1f); }
@@ -186,16 +149,6 @@ namespace UnityEngine
         public static Color blue
         {
             get { return new Color(0f, 0f, 1f, 1f); }
-        }
-
-        public static bool operator ==(Color x, Color y)
-        {
-            return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
-        }
-
-        public static bool operator !=(Color x, Color y)
-        {
-            return !(x == y);
         }
     }
 
@@ -219,11 +172,6 @@ namespace UnityEngine
             return a < b ? a : b;
         }
 
-        public static float Min(float a, float b)
-        {
-            return a < b ? a : b;
-        }
-
         public static float Clamp01(float value)
         {
             return value < 0f ? 0f : value > 1f ? 1f : value;
@@ -237,7 +185,7 @@ namespace UnityEngine
         // max excluded.
         public static int Range(int min, int max)
         {
-            return max > min ? s_Random.Next(min, max) : min;
+            return s_Random.Next(min, max);
         }
 
         // max included.

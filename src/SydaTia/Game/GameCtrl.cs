@@ -15,6 +15,7 @@ namespace SydaTia.Game
         // A field is GridSize x GridSize grass pieces, GrassJianGe apart as in Car.
         private const int GridSize = 10;
         private const float GrassJianGe = 0.36f;
+        private const float Half = (GridSize - 1) * GrassJianGe * 0.5f;
         private const int CarPointCount = 37;
 
         public GameObject Floor;
@@ -31,8 +32,17 @@ namespace SydaTia.Game
         public BigInteger CurGrassStrength;
         public List<int> SkillCDList;
 
-        public int Skill1;
-        public int Skill2;
+        // 1 while skill 001 (every layer) or skill 002 (two blades) runs.
+        public int Skill1
+        {
+            get { return Time.time < m_Skill1EndTime ? 1 : 0; }
+        }
+
+        public int Skill2
+        {
+            get { return Time.time < m_Skill2EndTime ? 1 : 0; }
+        }
+
         public bool IsBossLevel;
         public bool isChangeBossLevel;
         public bool IsCanFreeLevelUp = true;
@@ -41,7 +51,6 @@ namespace SydaTia.Game
         private Car m_Car;
         private GameObject m_Box;
         private bool m_WaitFloor2;
-        private int m_FieldCount;
         private float m_Skill1EndTime;
         private float m_Skill2EndTime;
         private float m_Skill003EndTime;
@@ -52,12 +61,11 @@ namespace SydaTia.Game
 
             // The car's route: from one side of the field to the other, zigzagging between the
             // near and the far edge.
-            float half = (GridSize - 1) * GrassJianGe * 0.5f;
             for (int i = 0; i < CarPointCount; i++)
             {
                 GameObject point = new GameObject("CarPoint" + i);
                 point.transform.SetParent(CarPoint.transform);
-                point.transform.position = new Vector3(-half + i * 2 * half / (CarPointCount - 1), 0, i % 2 == 0 ? -half : half);
+                point.transform.position = new Vector3(-Half + i * 2 * Half / (CarPointCount - 1), 0, i % 2 == 0 ? -Half : Half);
             }
 
             // Floor: the ground plane first, then the box.
@@ -89,17 +97,8 @@ namespace SydaTia.Game
         {
             MainShooter.Update();
 
-            if (Skill1 == 1 && Time.time >= m_Skill1EndTime)
-            {
-                Skill1 = 0;
-            }
-            if (Skill2 == 1 && Time.time >= m_Skill2EndTime)
-            {
-                Skill2 = 0;
-            }
-
-            // The car parks itself when it clears a field, so it is started again on the next one
-            // while skill 003 time lasts.
+            // The car starts while skill 003 time lasts, and again on the next field after it
+            // parks itself on clearing one.
             if (Time.time < m_Skill003EndTime)
             {
                 if (!m_Car.m_Model.activeSelf && GrassRoot.transform.childCount > 0)
@@ -188,18 +187,16 @@ namespace SydaTia.Game
                 left.SetParent(DeathGrass.transform);
             }
 
-            float half = (GridSize - 1) * GrassJianGe * 0.5f;
             for (int x = 0; x < GridSize; x++)
             {
                 for (int z = 0; z < GridSize; z++)
                 {
                     GameObject grass = TakeGrass(plies);
-                    grass.transform.position = new Vector3(x * GrassJianGe - half, 0, z * GrassJianGe - half);
+                    grass.transform.position = new Vector3(x * GrassJianGe - Half, 0, z * GrassJianGe - Half);
                 }
             }
-            m_FieldCount = GridSize * GridSize;
 
-            m_Box.transform.position = new Vector3(Random.Range(0, GridSize) * GrassJianGe - half, 0, Random.Range(0, GridSize) * GrassJianGe - half);
+            m_Box.transform.position = new Vector3(Random.Range(0, GridSize) * GrassJianGe - Half, 0, Random.Range(0, GridSize) * GrassJianGe - Half);
             m_Box.SetActive(true);
 
             CheckAttributeUnlock();
@@ -229,12 +226,6 @@ namespace SydaTia.Game
             while (grass.transform.childCount < plies)
             {
                 new GameObject("Ply").transform.SetParent(grass.transform);
-            }
-            while (grass.transform.childCount > plies)
-            {
-                Transform extra = grass.transform.GetChild(grass.transform.childCount - 1);
-                extra.SetParent(null);
-                Destroy(extra.gameObject);
             }
             for (int i = 0; i < plies; i++)
             {
@@ -269,7 +260,7 @@ namespace SydaTia.Game
 
         public bool IsOverEightPerCent()
         {
-            return m_FieldCount - GrassRoot.transform.childCount > m_FieldCount * 0.08f;
+            return GridSize * GridSize - GrassRoot.transform.childCount > GridSize * GridSize * 0.08f;
         }
 
         /// <summary>
@@ -279,8 +270,7 @@ namespace SydaTia.Game
         public BigInteger GetBaseCoin()
         {
             GameData data = DataClassHandler<GameData>.data;
-            SkinLvlData skin = data.skinData.GetSkinLvlData(data.skinData.usingId);
-            int skinLv = skin == null ? 0 : skin.lvl;
+            int skinLv = data.skinData.GetSkinLvlData(data.skinData.usingId).lvl;
             return new BigInteger(TDValueTable.GetData(data.grassvalueData.GrassValueLv).value)
                 * new BigInteger(TDGroundTable.GetData(data.GetGroundLv()).dsc)
                 * new BigInteger(TDGardenTable.GetData(data.gardenData.GardenLevel).value)
@@ -338,28 +328,21 @@ namespace SydaTia.Game
 
         public void Skill001()
         {
-            Skill1 = 1;
             m_Skill1EndTime = Time.time + SkillCDList[0];
         }
 
         public void Skill002()
         {
-            Skill2 = 1;
             m_Skill2EndTime = Time.time + SkillCDList[1];
         }
 
         /// <summary>
-        /// Runs the mower car for seconds from now. A new activation while it runs only changes
-        /// the time; a restored one (at the start) sends it off from the first waypoint.
+        /// Runs the mower car for seconds from now (Update starts it); a restored time (at the
+        /// start) runs the same way.
         /// </summary>
         public void Skill003(float seconds, bool restore = false)
         {
-            bool running = Time.time < m_Skill003EndTime;
             m_Skill003EndTime = Time.time + seconds;
-            if (seconds > 0 && (restore || !running))
-            {
-                m_Car.Start();
-            }
         }
 
         /// <summary>
@@ -367,25 +350,15 @@ namespace SydaTia.Game
         /// </summary>
         public void TipToLevelUp2Atr()
         {
-            NewGamingPanel panel = UIMgr.S.FindPanel(UIID.GamingPanel) as NewGamingPanel;
-            if (panel == null)
-            {
-                return;
-            }
+            NewGamingPanel panel = (NewGamingPanel)UIMgr.S.FindPanel(UIID.GamingPanel);
             panel.ShowTapPowerTips();
             CheckTapPowerFunc = () =>
             {
-                BigInteger power = new BigInteger(TDManualStrengthTable.GetData(DataClassHandler<GameData>.data.fireManualData.FireManLv).strength);
-                if (power < CurGrassStrength)
+                if (new BigInteger(TDManualStrengthTable.GetData(DataClassHandler<GameData>.data.fireManualData.FireManLv).strength) >= CurGrassStrength)
                 {
-                    return;
+                    panel.HideTapPowerTips();
+                    CheckTapPowerFunc = null;
                 }
-                NewGamingPanel gaming = UIMgr.S.FindPanel(UIID.GamingPanel) as NewGamingPanel;
-                if (gaming != null)
-                {
-                    gaming.HideTapPowerTips();
-                }
-                CheckTapPowerFunc = null;
             };
         }
 

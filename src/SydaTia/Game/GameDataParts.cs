@@ -14,7 +14,6 @@ namespace SydaTia.Game
         {
             SetDirtyRecorder(PlayerInfoMgr.dataDirtyRecorder);
             FireAutoLv = 1;
-            IsUnlock = false;
         }
 
         public void AddFireAutoLv()
@@ -41,7 +40,6 @@ namespace SydaTia.Game
         {
             SetDirtyRecorder(PlayerInfoMgr.dataDirtyRecorder);
             FireManLv = 1;
-            IsUnlock = false;
         }
 
         public void AddFireManLv()

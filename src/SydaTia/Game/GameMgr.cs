@@ -44,8 +44,7 @@ namespace SydaTia.Game
             WheelMgr wheelMgr = TMonoSingleton<WheelMgr>.S;
             GameCtrl gameCtrl = TMonoSingleton<GameCtrl>.S;
 
-            TMonoSingleton<UIMgr>.S.OpenPanel(UIID.GamingPanel);
-            NewGamingPanel gamingPanel = TMonoSingleton<UIMgr>.S.FindPanel(UIID.GamingPanel) as NewGamingPanel;
+            NewGamingPanel gamingPanel = (NewGamingPanel)TMonoSingleton<UIMgr>.S.OpenPanel(UIID.GamingPanel);
             gamingPanel.MainShooter = gameCtrl.MainShooter;
         }
 

@@ -10,7 +10,6 @@ namespace SydaTia.Game
     public class ProcessFunction
     {
         private float m_StartTime;
-        private float m_Delay;
         private float m_From;
         private float m_To;
         private float m_Duration;
@@ -23,8 +22,7 @@ namespace SydaTia.Game
 
         public ProcessFunction(float delay, float from, float to, float duration, Action<float> step, Action done)
         {
-            m_StartTime = Time.time;
-            m_Delay = delay;
+            m_StartTime = Time.time + delay;
             m_From = from;
             m_To = to;
             m_Duration = duration;
@@ -35,7 +33,7 @@ namespace SydaTia.Game
 
         private void Step()
         {
-            float passed = Time.time - m_StartTime - m_Delay;
+            float passed = Time.time - m_StartTime;
             if (passed < 0)
             {
                 return;

@@ -42,11 +42,7 @@ namespace SydaTia.Game
                     && Shoot(new BigInteger(TDManualStrengthTable.GetData(data.fireManualData.FireManLv).strength), true))
                 {
                     LastCount -= 1;
-                    NewGamingPanel panel = UIMgr.S.FindPanel(UIID.GamingPanel) as NewGamingPanel;
-                    if (panel != null)
-                    {
-                        panel.ShowShooterCount(LastCount);
-                    }
+                    ((NewGamingPanel)UIMgr.S.FindPanel(UIID.GamingPanel)).ShowShooterCount(LastCount);
                 }
 
                 if (data.fireAutomaticData.IsUnlock && Time.time - m_LastAutoTime >= 1f)

@@ -46,7 +46,6 @@ namespace SydaTia.Game
                     ClosePanel();
                 }
             })
-            .SetRewardID("Reward0")
             .SetPlacementID("SkillReward")
             .Show("ShooterPanel");
         }

@@ -32,22 +32,19 @@ namespace SydaTia.Game
         public int GetRandamRewardId()
         {
             int totalWeight = 0;
-            for (int i = 0; i < TDWheelTable.dataList.Count; i++)
+            foreach (TDWheel row in TDWheelTable.dataList)
             {
-                totalWeight += TDWheelTable.dataList[i].weight;
+                totalWeight += row.weight;
             }
 
             int pick = RandomHelper.Range(0, totalWeight);
-            int rewardId = TDWheelTable.dataList[0].id;
-            for (int i = 0; i < TDWheelTable.dataList.Count; i++)
+            int slot = 0;
+            while (pick >= TDWheelTable.dataList[slot].weight)
             {
-                if (pick < TDWheelTable.dataList[i].weight)
-                {
-                    rewardId = TDWheelTable.dataList[i].id;
-                    break;
-                }
-                pick -= TDWheelTable.dataList[i].weight;
+                pick -= TDWheelTable.dataList[slot].weight;
+                slot++;
             }
+            int rewardId = TDWheelTable.dataList[slot].id;
 
             wheelData.GetWheelWeightData(rewardId);
             wheelData.AddWheelDataCount(rewardId);

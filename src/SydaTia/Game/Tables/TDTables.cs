@@ -106,99 +106,83 @@ namespace SydaTia.Game
         public int weight;
     }
 
-    public static class TDSkillTable
+    /// <summary>
+    /// A table: its rows, read from Resources/Config/TDXxx.json, and a lookup by id.
+    /// </summary>
+    public class TDTable<T> where T : TDRow
     {
-        public static List<TDSkill> dataList;
-        public static int count;
-        public static TDSkill GetData(int id) { return TDTableLoader.Find(dataList, id); }
+        public static List<T> dataList;
+
+        public static int count
+        {
+            get { return dataList.Count; }
+        }
+
+        public static T GetData(int id)
+        {
+            return dataList.Find(row => row.id == id);
+        }
+
+        internal static void Load()
+        {
+            dataList = JsonMapper.ToObject<List<T>>(TDTableLoader.ReadText(typeof(T).Name));
+        }
     }
 
-    public static class TDAttributeTable
+    public class TDSkillTable : TDTable<TDSkill>
     {
-        public static List<TDAttribute> dataList;
-        public static int count;
-        public static TDAttribute GetData(int id) { return TDTableLoader.Find(dataList, id); }
     }
 
-    public static class TDAutoStrengthTable
+    public class TDAttributeTable : TDTable<TDAttribute>
     {
-        public static List<TDAutoStrength> dataList;
-        public static int count;
-        public static TDAutoStrength GetData(int id) { return TDTableLoader.Find(dataList, id); }
     }
 
-    public static class TDManualStrengthTable
+    public class TDAutoStrengthTable : TDTable<TDAutoStrength>
     {
-        public static List<TDManualStrength> dataList;
-        public static int count;
-        public static TDManualStrength GetData(int id) { return TDTableLoader.Find(dataList, id); }
     }
 
-    public static class TDValueTable
+    public class TDManualStrengthTable : TDTable<TDManualStrength>
     {
-        public static List<TDValue> dataList;
-        public static int count;
-        public static TDValue GetData(int id) { return TDTableLoader.Find(dataList, id); }
     }
 
-    public static class TDGardenTable
+    public class TDValueTable : TDTable<TDValue>
     {
-        public static List<TDGarden> dataList;
-        public static int count;
-        public static TDGarden GetData(int id) { return TDTableLoader.Find(dataList, id); }
     }
 
-    public static class TDGroundTable
+    public class TDGardenTable : TDTable<TDGarden>
     {
-        public static List<TDGround> dataList;
-        public static int count;
-        public static TDGround GetData(int id) { return TDTableLoader.Find(dataList, id); }
     }
 
-    public static class TDMissionTable
+    public class TDGroundTable : TDTable<TDGround>
     {
-        public static List<TDMission> dataList;
-        public static int count;
-        public static TDMission GetData(int id) { return TDTableLoader.Find(dataList, id); }
     }
 
-    public static class TDMowerTable
+    public class TDMissionTable : TDTable<TDMission>
     {
-        public static List<TDMower> dataList;
-        public static int count;
-        public static TDMower GetData(int id) { return TDTableLoader.Find(dataList, id); }
     }
 
-    public static class TDMyAchievementTable
+    public class TDMowerTable : TDTable<TDMower>
     {
-        public static List<TDMyAchievement> dataList;
-        public static int count;
-        public static TDMyAchievement GetData(int id) { return TDTableLoader.Find(dataList, id); }
     }
 
-    public static class TDSkinItemTable
+    public class TDMyAchievementTable : TDTable<TDMyAchievement>
     {
-        public static List<TDSkinItem> dataList;
-        public static int count;
-        public static TDSkinItem GetData(int id) { return TDTableLoader.Find(dataList, id); }
     }
 
-    public static class TDWeaponTable
+    public class TDSkinItemTable : TDTable<TDSkinItem>
     {
-        public static List<TDWeapon> dataList;
-        public static int count;
-        public static TDWeapon GetData(int id) { return TDTableLoader.Find(dataList, id); }
     }
 
-    public static class TDWheelTable
+    public class TDWeaponTable : TDTable<TDWeapon>
     {
-        public static List<TDWheel> dataList;
-        public static int count;
-        public static TDWheel GetData(int id) { return TDTableLoader.Find(dataList, id); }
+    }
+
+    public class TDWheelTable : TDTable<TDWheel>
+    {
     }
 
     /// <summary>
-    /// The texts of the UI, by key. A key with no text gives the key itself.
+    /// The texts of the UI, by key.
     /// </summary>
     public static class TDLanguageTable
     {
@@ -206,54 +190,36 @@ namespace SydaTia.Game
 
         public static string Get(string key)
         {
-            string text;
-            return dataMap.TryGetValue(key, out text) ? text : key;
+            return dataMap[key];
         }
     }
 
     /// <summary>
-    /// Reads every table from Resources/Config/TDXxx.json. Calling it again replaces the lists.
+    /// Reads every table. Calling it again replaces the lists.
     /// </summary>
     public static class TDTableLoader
     {
         public static void LoadAll()
         {
-            TDSkillTable.count = (TDSkillTable.dataList = Load<TDSkill>("TDSkill")).Count;
-            TDAttributeTable.count = (TDAttributeTable.dataList = Load<TDAttribute>("TDAttribute")).Count;
-            TDAutoStrengthTable.count = (TDAutoStrengthTable.dataList = Load<TDAutoStrength>("TDAutoStrength")).Count;
-            TDManualStrengthTable.count = (TDManualStrengthTable.dataList = Load<TDManualStrength>("TDManualStrength")).Count;
-            TDValueTable.count = (TDValueTable.dataList = Load<TDValue>("TDValue")).Count;
-            TDGardenTable.count = (TDGardenTable.dataList = Load<TDGarden>("TDGarden")).Count;
-            TDGroundTable.count = (TDGroundTable.dataList = Load<TDGround>("TDGround")).Count;
-            TDMissionTable.count = (TDMissionTable.dataList = Load<TDMission>("TDMission")).Count;
-            TDMowerTable.count = (TDMowerTable.dataList = Load<TDMower>("TDMower")).Count;
-            TDMyAchievementTable.count = (TDMyAchievementTable.dataList = Load<TDMyAchievement>("TDMyAchievement")).Count;
-            TDSkinItemTable.count = (TDSkinItemTable.dataList = Load<TDSkinItem>("TDSkinItem")).Count;
-            TDWeaponTable.count = (TDWeaponTable.dataList = Load<TDWeapon>("TDWeapon")).Count;
-            TDWheelTable.count = (TDWheelTable.dataList = Load<TDWheel>("TDWheel")).Count;
+            TDSkillTable.Load();
+            TDAttributeTable.Load();
+            TDAutoStrengthTable.Load();
+            TDManualStrengthTable.Load();
+            TDValueTable.Load();
+            TDGardenTable.Load();
+            TDGroundTable.Load();
+            TDMissionTable.Load();
+            TDMowerTable.Load();
+            TDMyAchievementTable.Load();
+            TDSkinItemTable.Load();
+            TDWeaponTable.Load();
+            TDWheelTable.Load();
             TDLanguageTable.dataMap = JsonMapper.ToObject<Dictionary<string, string>>(ReadText("TDLanguage"));
         }
 
-        private static List<T> Load<T>(string name)
-        {
-            return JsonMapper.ToObject<List<T>>(ReadText(name));
-        }
-
-        private static string ReadText(string name)
+        internal static string ReadText(string name)
         {
             return (Resources.Load("Config/" + name) as TextAsset).text;
-        }
-
-        internal static T Find<T>(List<T> list, int id) where T : TDRow
-        {
-            for (int i = 0; i < list.Count; ++i)
-            {
-                if (list[i].id == id)
-                {
-                    return list[i];
-                }
-            }
-            return null;
         }
     }
 }
