@@ -14,7 +14,7 @@ namespace UniRx
     {
         private static readonly List<FrameSubscription> s_Subscriptions = new List<FrameSubscription>();
 
-        // Emits the frame count once a frame.
+        // Emits a counter once a frame, from 0 at each subscription.
         public static IObservable<long> EveryUpdate()
         {
             return new AnonymousObservable<long>(onNext =>
@@ -36,12 +36,12 @@ namespace UniRx
             }));
         }
 
-        // Called by UnityHost.Step once a frame with the frame count.
-        internal static void Step(long frameCount)
+        // Called by UnityHost.Step once a frame.
+        internal static void Step()
         {
             foreach (FrameSubscription subscription in s_Subscriptions.ToArray())
             {
-                subscription.m_OnNext(frameCount);
+                subscription.m_OnNext(subscription.m_Count++);
             }
         }
 
@@ -54,6 +54,7 @@ namespace UniRx
         private class FrameSubscription : System.IDisposable
         {
             internal Action<long> m_OnNext;
+            internal long m_Count;
 
             public void Dispose()
             {

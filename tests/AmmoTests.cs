@@ -82,9 +82,12 @@ namespace Tests
         }
 
         [Fact]
-        public void TheShooterPanelPausesAutoFireAndClosingItResumesFireAndWaitsTenSecondsMore()
+        public void AfterTheGardenTheShooterPanelPausesAutoFireAndClosingItResumesFireAndWaitsTenSecondsMore()
         {
             StartWithAmmo(0);
+            Play.Click(Play.Panel<NewGamingPanel>(UIID.GamingPanel), "m_GardenBtn");
+            Play.Click(Play.Panel<GardenPanel>(UIID.GardenPanel), "m_BackBtn");
+            Play.Frames(1);
             Play.Seconds(10.5f);
             ShooterPanel shooterPanel = Play.Panel<ShooterPanel>(UIID.ShooterPanel);
             Play.Seconds(1);

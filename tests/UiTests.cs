@@ -71,6 +71,39 @@ namespace Tests
         }
 
         [Fact]
+        public void TheBackKeyLeavesTheMainScreenOpenHidesTheWheelWithItsCloseAndClosesAPopupWithItsCallback()
+        {
+            NewGamingPanel hud = Play.Start();
+            Back();
+            Assert.Same(hud, Play.Panel<NewGamingPanel>(UIID.GamingPanel));
+
+            Play.Click(hud, "m_BtnWheel");
+            Play.Frames(1);
+            Assert.True(GameCtrl.S.MainShooter.IsUIStop);
+            Back();
+            Play.Seconds(0.5f);
+            Assert.Null(Play.Panel<WheelPanel>(UIID.WheelPanel));
+            Assert.False(GameCtrl.S.MainShooter.IsUIStop);
+
+            int closed = 0;
+            MessageCell.Builder("Hello").OnMsgPanelClosed(() => closed++).PostMsg();
+            Back();
+            Back();
+            Assert.Null(Play.Panel<PopupPanel>(UIID.PopupPanel));
+            Assert.Equal(1, closed);
+
+            Play.Click(hud, "m_GardenBtn");
+            Back();
+            Assert.NotNull(Play.Panel<GardenPanel>(UIID.GardenPanel));
+        }
+
+        private static void Back()
+        {
+            UnityHost.PressKey(KeyCode.Escape);
+            Play.Frames(1);
+        }
+
+        [Fact]
         public void AFloatingMessageShowsItsTextThenClosesAndANewOneRestartsIt()
         {
             Play.Start();

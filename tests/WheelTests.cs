@@ -39,7 +39,7 @@ namespace Tests
             Play.Seconds(1);
             Assert.NotNull(Play.Panel<WheelPanel>(UIID.WheelPanel));
             Assert.Equal(prize.ToString(), PlayerInfoMgr.playerCoins.ToString());
-            Assert.Equal(360 * 6 - 2 * 45 - 22.5f, Play.Get<Transform>(wheel, "m_BgTrans").eulerAngles.z, 2);
+            Assert.Equal((360 * 6 - 2 * 45 - 22.5f) % 360, Play.Get<Transform>(wheel, "m_BgTrans").eulerAngles.z, 2);
             Assert.Equal(1, Play.Data.wheelData.chance);
             Assert.Equal("Free(2/3)", Play.Get<Text>(wheel, "m_SpinCountText").text);
 

@@ -163,7 +163,8 @@ namespace Ixberex
 
         private void Update()
         {
-            if (Input.GetKeyDown(KeyCode.Escape) && m_Panels.Count > 0)
+            // The only open panel is the main screen: the back key leaves it open.
+            if (Input.GetKeyDown(KeyCode.Escape) && m_Panels.Count > 1)
             {
                 m_Panels[m_Panels.Count - 1].OnBackKeyDown();
             }
@@ -272,6 +273,12 @@ namespace Ixberex
             base.OnOpen();
             transform.localScale = Vector3.zero;
             transform.DOScale(Vector3.one, 0.2f);
+        }
+
+        public override BackKeyCodeResult OnBackKeyDown()
+        {
+            HideSelfWithAnim();
+            return BackKeyCodeResult.PROCESS_AND_BLOCK;
         }
 
         public void HideSelfWithAnim()

@@ -15,7 +15,7 @@ namespace UnityEngine
             Scene.RunBehaviours();
             Scene.StepCoroutines();
             DG.Tweening.TweenRunner.Step(deltaTime);
-            UniRx.Observable.Step(Time.frameCount);
+            UniRx.Observable.Step();
             Physics.StepBodies(deltaTime);
             Scene.ApplyDestroys();
             Input.s_Keys.Clear();

@@ -17,7 +17,20 @@ namespace UnityEngine
             set { localPosition = (object)m_Parent == null ? value : value - m_Parent.position; }
         }
 
-        public Vector3 eulerAngles { get; set; }
+        private Vector3 m_EulerAngles;
+
+        // Read back within 0 to 360, as Unity does.
+        public Vector3 eulerAngles
+        {
+            get { return new Vector3(Within360(m_EulerAngles.x), Within360(m_EulerAngles.y), Within360(m_EulerAngles.z)); }
+            set { m_EulerAngles = value; }
+        }
+
+        private static float Within360(float angle)
+        {
+            angle %= 360f;
+            return angle < 0f ? angle + 360f : angle;
+        }
 
         public Quaternion localRotation
         {

@@ -419,6 +419,8 @@ namespace SydaTia.Game
             Floor.SetActive(true);
             GrassRoot.SetActive(true);
             MainShooter.IsUIStop = false;
+            // The gaming panel opened on the way back gets the shooter, as at the start.
+            ((NewGamingPanel)TMonoSingleton<UIMgr>.S.FindPanel(UIID.GamingPanel)).MainShooter = MainShooter;
         }
 
         /// <summary>

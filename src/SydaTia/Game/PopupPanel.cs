@@ -6,7 +6,7 @@ namespace SydaTia.Game
 {
     /// <summary>
     /// Shows the MessageCell it is opened with: its text, its image and a button that runs the
-    /// cell's callBack, closes the panel, then runs appendCallBack.
+    /// cell's callBack, closes the panel, then runs appendCallBack (the back key does the last two).
     /// </summary>
     public class PopupPanel : AbstractPanel
     {
@@ -51,12 +51,19 @@ namespace SydaTia.Game
                 m_MessageCell.callBack();
             }
 
+            OnBackKeyDown();
+        }
+
+        // The back key closes the popup as its button does, without the button's callBack.
+        public override BackKeyCodeResult OnBackKeyDown()
+        {
             CloseSelfPanel();
 
             if (m_MessageCell.appendCallBack != null)
             {
                 m_MessageCell.appendCallBack();
             }
+            return BackKeyCodeResult.PROCESS_AND_BLOCK;
         }
     }
 }
