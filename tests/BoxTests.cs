@@ -43,6 +43,16 @@ namespace Tests
             Assert.False(boxBtn.gameObject.activeSelf);
             Play.Frames(1);
             Assert.Null(Play.Panel<UnlockBoxPanel>(UIID.UnlockBoxPanel));
+
+            // Past four boxes the oldest goes, and the button is still told.
+            int sent = 0;
+            EventSystem.S.Register(EventID.OnAddBoxCountList, (key, args) => sent++);
+            for (int i = 1; i <= 5; i++)
+            {
+                Play.Data.AddBoxCountList(i + "00");
+            }
+            Assert.Equal(new[] { "200", "300", "400", "500" }, Play.Data.BoxCountList);
+            Assert.Equal(5, sent);
         }
 
         [Fact]
@@ -51,6 +61,7 @@ namespace Tests
             NewGamingPanel panel = Play.Start();
             Play.Data.AddBoxCountList("100");
             Play.Data.AddBoxCountList("250");
+            OpenBoxes(panel);
             UnlockBoxPanel box = OpenBoxes(panel);
             Assert.Equal("$350", Play.Get<Text>(box, "m_huiText").text);
             Assert.Equal("+$700", Play.Get<Text>(box, "m_huangText").text);

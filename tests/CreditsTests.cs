@@ -30,6 +30,10 @@ namespace Tests
             Assert.NotSame(mgr, CreditsMgr.S);
             Assert.NotSame(tokens, DataClassHandler<CrediteLocalData>.data);
             Assert.Equal("123456789012345678901234567890", DataClassHandler<CrediteLocalData>.data.GetTokens().ToString());
+
+            // A reset empties the loaded balance as well.
+            DataClassHandler<CrediteLocalData>.data.ResetData();
+            Assert.Equal("0", DataClassHandler<CrediteLocalData>.data.GetTokens().ToString());
         }
 
         [Fact]

@@ -121,10 +121,12 @@ namespace Tests
             Play.Frames(1);
             Assert.True(item.m_CdBlackImg.gameObject.activeSelf);
             Assert.InRange(item.m_CdBlackImg.fillAmount, 49f / 60, 51f / 60);
+            Assert.True(item.ADBtn.gameObject.activeSelf);
 
             Play.Seconds(51);
             Assert.Equal(0f, Play.Data.GetSkillDataList()[0].GetColdTime());
             Assert.False(item.m_CdBlackImg.gameObject.activeSelf);
+            Assert.False(item.ADBtn.gameObject.activeSelf);
         }
     }
 }

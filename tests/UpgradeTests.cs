@@ -155,13 +155,23 @@ namespace Tests
             Assert.Equal("1K", Play.Get<Text>(land, "m_Text").text);
             Assert.False(Play.Get<Image>(land, "m_MaskImg").gameObject.activeSelf);
 
+            string total = Play.Data.GetTotalCoins().ToString();
             Play.Click(land, "m_CostBtn");
             Assert.Equal(500, Coins);
+            Assert.Equal(total, Play.Data.GetTotalCoins().ToString());
             Assert.Equal(2, Play.Data.GetGroundLv());
             Assert.Equal("2", GameCtrl.S.GetBaseCoin().ToString());
             Assert.StartsWith("ground_2", GameCtrl.S.Floor.transform.GetChild(0).GetChild(0).name);
             Play.Frames(1);
             Assert.Null(Play.Panel<GroundLevelUpPanel>(UIID.GroundLevelUpPanel));
+            Assert.False(GameCtrl.S.MainShooter.IsUIStop);
+
+            // At the last row there is no next land to open.
+            while (Play.Data.GetGroundLv() < TDGroundTable.count)
+            {
+                Play.Data.AddGroundLv();
+            }
+            Assert.Null(OpenLand(panel));
             Assert.False(GameCtrl.S.MainShooter.IsUIStop);
         }
 
@@ -217,6 +227,15 @@ namespace Tests
             Assert.True(Play.Get<Button>(garden, "m_LevelUpBtn").interactable);
             Play.Click(garden, "m_LevelUpBtn");
             Assert.False(Play.Get<Button>(garden, "m_LevelUpBtn").interactable);
+
+            // The last level charges nothing more.
+            while (Play.Data.gardenData.GardenLevel < TDGardenTable.count - 1)
+            {
+                Play.Data.gardenData.AddGardenLevel();
+            }
+            SetCoins(10000000000);
+            Play.Click(garden, "m_LevelUpBtn");
+            Assert.Equal(10000000000, Coins);
 
             Play.Click(garden, "m_BackBtn");
             Play.Frames(1);

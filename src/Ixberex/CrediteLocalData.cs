@@ -22,6 +22,7 @@ namespace Ixberex
         {
             Log.w("InitWithEmptyData");
             strToken = "0";
+            m_TokenCount = null;
         }
 
         public BigInteger GetTokens()

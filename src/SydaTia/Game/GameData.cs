@@ -394,6 +394,7 @@ namespace SydaTia.Game
             mowerData.SetDirtyRecorder(PlayerInfoMgr.dataDirtyRecorder);
             myAchievementData.SetDirtyRecorder(PlayerInfoMgr.dataDirtyRecorder);
             gardenData.SetDirtyRecorder(PlayerInfoMgr.dataDirtyRecorder);
+            grassvalueData.SetDirtyRecorder(PlayerInfoMgr.dataDirtyRecorder);
         }
 
         public void AddBoxCountList(string count)
@@ -409,10 +410,11 @@ namespace SydaTia.Game
                 BoxCountList.Add(count);
                 if (BoxCountList.Count > 4)
                 {
-                    // When the oldest entry is dropped, the method returns before the list event
-                    // is sent.
+                    // When the oldest entry is dropped, the list event is sent before the method
+                    // returns.
                     BoxCountList.RemoveAt(0);
                     SetDataDirty();
+                    TSingleton<EventSystem>.S.Send(EventID.OnAddBoxCountList);
                     return;
                 }
             }
@@ -461,6 +463,7 @@ namespace SydaTia.Game
         public void SetGrassSkin(int id)
         {
             m_CurGrassSkin = id;
+            SetDataDirty();
         }
 
         public int GetGrassSkin()
@@ -612,11 +615,10 @@ namespace SydaTia.Game
             {
                 m_GoldTotalCount = new BigInteger(totalCoins);
             }
-            // Amounts of zero or less go through the first branch, and positive amounts go through
-            // the second. The total is clamped at 0 afterwards.
+            // Spending (zero or less) leaves the total as it is, and positive amounts are added.
             if (count <= 0)
             {
-                m_GoldTotalCount -= count;
+                return;
             }
             else
             {
@@ -818,9 +820,9 @@ namespace SydaTia.Game
             int pass = toDateValue.DayOfYear - fromDateValue.DayOfYear;
             if (toDateValue.Year != fromDateValue.Year)
             {
-                // Across years, 365 days are added per year of difference. Example: day 360 of one
-                // year to day 3 of the next gives 3 - 360 + 365 = 8.
-                pass = pass + (toDateValue.Year - fromDateValue.Year) * 365;
+                // Across years, the days of the years between are added. Example: day 360 of a
+                // 365-day year to day 3 of the next gives 3 - 360 + 365 = 8.
+                pass = pass + (new System.DateTime(toDateValue.Year, 1, 1) - new System.DateTime(fromDateValue.Year, 1, 1)).Days;
             }
             return pass;
         }
@@ -956,9 +958,9 @@ namespace SydaTia.Game
                 }
 
             }
-            // usingId is reset to 0 whenever this runs, including the top-up call after a weapon
-            // table change in OnDataLoadFinish.
-            usingId = 0;
+            // usingId keeps a known mower, so the top-up call after a weapon table change in
+            // OnDataLoadFinish keeps the selection; otherwise it is 0.
+            usingId = GetMowerData().ContainsKey(usingId) ? usingId : 0;
             SetDataDirty();
         }
 
@@ -1253,6 +1255,7 @@ namespace SydaTia.Game
         {
             m_isOnlock = 1;
             TSingleton<EventSystem>.S.Send(EventID.SkillOnlock, m_id);
+            SetDataDirty();
         }
 
         public float GetColdTime()

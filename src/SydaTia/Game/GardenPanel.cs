@@ -42,7 +42,7 @@ namespace SydaTia.Game
             // Holds the level once the saved value reaches count - 1. Every lookup below reads row
             // gardenLv + 1, which must exist.
             if (gardenLv >= TDGardenTable.count - 1)
-                gardenLv = 35;
+                gardenLv = TDGardenTable.count - 2;
         }
         protected override void OnOpen()
         {
@@ -58,14 +58,16 @@ namespace SydaTia.Game
         private void OnLevelUp()
         {
             // There is no balance check here. The button is only interactable when coins cover
-            // this cost, as set in UpdateUI and OnOpen.
+            // this cost, as set in UpdateUI and OnOpen. At the last level nothing is charged.
+            if (DataClassHandler<GameData>.data.gardenData.GardenLevel >= TDGardenTable.count - 1)
+                return;
             PlayerInfoMgr.AddCoins(-new BigInteger(TDGardenTable.GetData(gardenLv + 1).cost));
             DataClassHandler<GameData>.data.gardenData.AddGardenLevel();
             // Re-read from saved data after the increment, then capped the same way as in
             // OnUIInit.
             gardenLv = DataClassHandler<GameData>.data.gardenData.GardenLevel;
             if (gardenLv >= TDGardenTable.count - 1)
-                gardenLv = 35;
+                gardenLv = TDGardenTable.count - 2;
             UpdateUI();
             TMonoSingleton<GameCtrl>.S.UpdateGardenSystem();
             TMonoSingleton<DataAnalysisMgr>.S.CustomEvent("HomeUpgrade", gardenLv.ToString());

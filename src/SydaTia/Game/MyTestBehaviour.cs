@@ -17,6 +17,10 @@ namespace SydaTia.Game
         /// </summary>
         public static void BindingKeycodeEvent(KeyCode key, Action<long> value)
         {
+            if (disposable != null)
+            {
+                disposable.Dispose();
+            }
             disposable = UniRx.Observable.EveryUpdate()
               .Where(_ => Input.GetKeyDown(key))
               .Subscribe(value);
@@ -34,7 +38,10 @@ namespace SydaTia.Game
         public static void BreakBinding()
         {
             Debug.LogError("Breaked");
-            disposable.Dispose();
+            if (disposable != null)
+            {
+                disposable.Dispose();
+            }
         }
     }
 }

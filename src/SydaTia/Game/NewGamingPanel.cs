@@ -873,10 +873,12 @@ namespace SydaTia.Game
             m_BoxBtn.gameObject.SetActive(true);
             m_BoxBtn.transform.DOShakeRotation(1, new Vector3(0,0,10), 20, 90);
             m_BoxCountText.text = BoxCountList.Count.ToString();
-            // The count badge starts pulsing at 4 or more boxes. It is stopped only when the list
-            // becomes empty.
+            // The count badge pulses at 4 or more boxes, restarted from its own size on each
+            // event. It is stopped only when the list becomes empty.
             if (BoxCountList.Count >= 4)
             {
+                m_BoxCountImg.transform.DOKill();
+                m_BoxCountImg.transform.localScale = Vector3.one;
                 m_BoxCountImg.transform.DOScale(new Vector3(1.2f, 1.2f, 1), 0.5f).SetLoops(-1, LoopType.Yoyo);
             }
         }
@@ -1122,7 +1124,8 @@ namespace SydaTia.Game
         /// </summary>
         private void OpenLevelMapPanel()
         {
-            if (TMonoSingleton<GameCtrl>.S.IsBossLevel)
+            // At the last ground level there is no next row to buy.
+            if (TMonoSingleton<GameCtrl>.S.IsBossLevel || DataClassHandler<GameData>.data.GetGroundLv() >= TDGroundTable.count)
             {
                 return;
             }
@@ -1295,7 +1298,7 @@ namespace SydaTia.Game
             ChcekGardenGuide();
             //t1:今日金币已经足够升级花园了
             m_GardenRedPointImg.gameObject.SetActive(
-                PlayerInfoMgr.playerCoins >= new BigInteger(TDGardenTable.GetData(Mathf.Min(DataClassHandler<GameData>.data.gardenData.GardenLevel + 1, 36)).cost));
+                PlayerInfoMgr.playerCoins >= new BigInteger(TDGardenTable.GetData(Mathf.Min(DataClassHandler<GameData>.data.gardenData.GardenLevel + 1, TDGardenTable.count - 1)).cost));
         }
 
         private void ChcekGardenGuide()

@@ -70,8 +70,8 @@ namespace SydaTia.Game
 				}
 			}
 
-			// The total is added onto the existing field rather than a fresh value, so it is never
-			// reset between openings of this panel.
+			// The total starts from zero on each opening of this panel.
+			count = new BigInteger();
 			for (int i = 0; i < BoxCountList.Count; i++)
 			{
 				count += new BigInteger(BoxCountList[i]);

@@ -41,6 +41,7 @@ namespace SydaTia.Game
         {
             TSingleton<EventSystem>.S.UnRegister((int)EventID.ShowWeaponId, OnShowWeaponId);
             TSingleton<EventSystem>.S.UnRegister((int)EventID.AddWatchADCount, OnAddWatchADCount);
+            m_UseBtn.onClick.RemoveListener(UseWeapon);
         }
 
         public void InitWeaponData(int id ,ResLoader reloader)
