@@ -57,7 +57,7 @@ namespace Tests
             Play.Click(Play.Panel<AchievementPanel>(UIID.MyAchievementPanel), "m_CloseBtn");
             Play.Seconds(1);
             Assert.Null(Play.Panel<AchievementPanel>(UIID.MyAchievementPanel));
-            Assert.Equal(10, Play.Data.GetDiamonNum());
+            Assert.Equal(10, Play.Data.GetDiamondNum());
         }
 
         [Fact]
@@ -83,7 +83,7 @@ namespace Tests
                 Play.Click(cell, "m_ClickBtn");
             }
             Play.Seconds(1);
-            Assert.Equal(10 + 20 + 40 + 60 + 90, Play.Data.GetDiamonNum());
+            Assert.Equal(10 + 20 + 40 + 60 + 90, Play.Data.GetDiamondNum());
             Assert.Equal(5, Play.Data.myAchievementData.GetAchLvData(LandUpgrades).lv);
             Assert.Equal("Max/Max", Text(cell, "m_SliderText"));
             Assert.Equal("Max", Text(cell, "m_DiamondText"));

@@ -154,7 +154,7 @@ namespace Tests
 
             reward.onClick.Invoke();
             Play.Seconds(1);
-            Assert.Equal(4, Play.Data.GetDiamonNum());
+            Assert.Equal(4, Play.Data.GetDiamondNum());
             Assert.Equal("4", Play.Get<Text>(panel, "m_DiamonText").text);
             Assert.True(GameCtrl.S.IsBossLevel);
             Assert.Equal(3, Play.Data.BoxData.GetCurFloor());
@@ -178,12 +178,12 @@ namespace Tests
             Play.Seconds(1);
             DoubleBossRoundPanel offer = Play.Panel<DoubleBossRoundPanel>(UIID.DoubleBossRoundPanel);
             Assert.NotNull(offer);
-            Assert.Equal(0, Play.Data.GetDiamonNum());
+            Assert.Equal(0, Play.Data.GetDiamondNum());
             Assert.False(GameCtrl.S.IsBossLevel);
 
             Play.Click(offer, "m_ADBtn");
             Play.Seconds(1);
-            Assert.Equal(8, Play.Data.GetDiamonNum());
+            Assert.Equal(8, Play.Data.GetDiamondNum());
             Assert.Equal(1, Play.Data.GetTotalWatchADCount());
             Assert.Null(Play.Panel<DoubleBossRoundPanel>(UIID.DoubleBossRoundPanel));
             Assert.True(GameCtrl.S.IsBossLevel);
@@ -200,12 +200,12 @@ namespace Tests
             Play.Click(offer, "m_ADBtn");
             Play.Seconds(1);
             Assert.NotNull(UIMgr.S.FindPanel(EngineUI.FloatMessagePanel));
-            Assert.Equal(0, Play.Data.GetDiamonNum());
+            Assert.Equal(0, Play.Data.GetDiamondNum());
             Assert.Same(offer, Play.Panel<DoubleBossRoundPanel>(UIID.DoubleBossRoundPanel));
 
             Play.Click(offer, "m_CloseBtn");
             Play.Seconds(1);
-            Assert.Equal(4, Play.Data.GetDiamonNum());
+            Assert.Equal(4, Play.Data.GetDiamondNum());
             Assert.Null(Play.Panel<DoubleBossRoundPanel>(UIID.DoubleBossRoundPanel));
             Assert.True(GameCtrl.S.IsBossLevel);
         }

@@ -31,7 +31,7 @@ namespace Tests
         public void ASaveFromBeforeLaterPartsExistedIsRepairedOnLoad()
         {
             Play.Start();
-            Play.Data.AddDiamonNum(5);
+            Play.Data.AddDiamondNum(5);
             Play.Data.GetWeaponDataList()[0].SetIsOnlock();
             Play.Frames(1);
             JsonObject old = JsonNode.Parse(PlayerPrefs.GetString("GameData", "")).AsObject();
@@ -50,7 +50,7 @@ namespace Tests
             GameData data = Play.Data;
             Assert.True(data.mowerData.GetMowerItemData(0).unlock);
             Assert.Equal(TDMowerTable.count, data.mowerData.lstMowerDatas.Count);
-            Assert.Equal(0, data.GetDiamonNum());
+            Assert.Equal(0, data.GetDiamondNum());
             Assert.Equal(1, data.BoxData.GetCurFloor());
             Assert.Empty(data.BoxCountList);
             Assert.Equal(0, data.gardenData.GardenLevel);

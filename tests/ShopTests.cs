@@ -30,14 +30,14 @@ namespace Tests
         public void AWeaponBoughtWithDiamondsCanBeUsed()
         {
             NewGamingPanel panel = Play.Start();
-            Play.Data.AddDiamonNum(60);
+            Play.Data.AddDiamondNum(60);
             WeaponItemBtn first = Card<WeaponItemBtn>(panel, 0);
             WeaponItemBtn bought = Card<WeaponItemBtn>(panel, 2);
             Assert.Equal("50", Play.Get<Text>(bought, "m_DiamondText").text);
             Assert.True(Shown(first, "m_UsingImg"));
 
             Play.Click(bought, "m_BuyBtn");
-            Assert.Equal(10, Play.Data.GetDiamonNum());
+            Assert.Equal(10, Play.Data.GetDiamondNum());
             Assert.Equal(1, Play.Data.GetWeaponDataList()[2].GetIsOnlock());
             Assert.False(Shown(bought, "BlackMaskImg"));
 
@@ -53,10 +53,10 @@ namespace Tests
         public void AWeaponWithTooFewDiamondsStaysLockedAndAnAdWeaponUnlocksAtItsAdCount()
         {
             NewGamingPanel panel = Play.Start();
-            Play.Data.AddDiamonNum(119);
+            Play.Data.AddDiamondNum(119);
             WeaponItemBtn dear = Card<WeaponItemBtn>(panel, 3);
             Play.Click(dear, "m_BuyBtn");
-            Assert.Equal(119, Play.Data.GetDiamonNum());
+            Assert.Equal(119, Play.Data.GetDiamondNum());
             Assert.Equal(0, Play.Data.GetWeaponDataList()[3].GetIsOnlock());
             Assert.Equal("Not enough diamonds", FloatText());
 
@@ -75,7 +75,7 @@ namespace Tests
         public void AMowerBoughtWithDiamondsCanBeUsedAndTooFewDiamondsBuyNothing()
         {
             NewGamingPanel panel = Play.Start();
-            Play.Data.AddDiamonNum(40);
+            Play.Data.AddDiamondNum(40);
             MowerItem mower = Card<MowerItem>(panel, TDWeaponTable.count + 1);
             MowerItem dear = Card<MowerItem>(panel, TDWeaponTable.count + 3);
             Assert.Equal("30", Play.Get<Text>(mower, "m_BuyCostText").text);
@@ -83,7 +83,7 @@ namespace Tests
             Assert.Equal(0, Play.Data.mowerData.usingId);
 
             Play.Click(mower, "m_BuyBtn");
-            Assert.Equal(10, Play.Data.GetDiamonNum());
+            Assert.Equal(10, Play.Data.GetDiamondNum());
             Assert.True(Play.Data.mowerData.GetMowerItemData(1).unlock);
             Assert.False(Shown(mower, "m_BuyBtn"));
             Play.Click(mower, "m_UseBtn");
@@ -91,7 +91,7 @@ namespace Tests
             Assert.True(Shown(mower, "m_UsingBtn"));
 
             Play.Click(dear, "m_BuyBtn");
-            Assert.Equal(10, Play.Data.GetDiamonNum());
+            Assert.Equal(10, Play.Data.GetDiamondNum());
             Assert.False(Play.Data.mowerData.GetMowerItemData(3).unlock);
             Assert.Equal("Not enough diamonds", FloatText());
             Play.Frames(2);

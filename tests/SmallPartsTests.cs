@@ -14,7 +14,7 @@ namespace Tests
         {
             Play.Start();
             int runs = 0;
-            MyActionHandler handler = new MyActionHandler().Creat().BingingKeyValue(KeyCode.A, () => runs++);
+            MyActionHandler handler = new MyActionHandler().Creat().BindingKeyValue(KeyCode.A, () => runs++);
             MyTestBehaviour.BindingKeycodeEvent(handler.currentKey, _ => handler.currentAction());
             UnityHost.PressKey(KeyCode.A);
             Play.Frames(2);

@@ -10,7 +10,7 @@ namespace Tests
         public void TheHudShowsTheSavedGoldAndDiamonds()
         {
             NewGamingPanel panel = Play.Start();
-            Play.Data.AddDiamonNum(7);
+            Play.Data.AddDiamondNum(7);
             PlayerInfoMgr.AddCoins(1234);
             Play.Frames(2);
 

@@ -47,7 +47,7 @@ namespace Tests
             Play.Start();
             List<string> calls = new List<string>();
             MessageCell.Builder("Hello", "", () => calls.Add("call:" + (Play.Panel<PopupPanel>(UIID.PopupPanel) != null)))
-                .UpdateItemPostionInfo()
+                .UpdateItemPositionInfo()
                 .AppendCallBack(() => calls.Add("append:" + (Play.Panel<PopupPanel>(UIID.PopupPanel) != null)))
                 .PostMsg();
             Play.Frames(1);

@@ -56,7 +56,7 @@ namespace Tests
             WheelPanel wheel = OpenWheel(hud, 1);
             Play.Click(wheel, "m_BtnDraw");
             Play.Seconds(5.5f);
-            Assert.Equal(5, Play.Data.GetDiamonNum());
+            Assert.Equal(5, Play.Data.GetDiamondNum());
 
             OpenWheel(hud, 3);
             Play.Click(wheel, "m_BtnDraw");
@@ -69,17 +69,17 @@ namespace Tests
         {
             NewGamingPanel hud = Play.Start();
             WheelPanel wheel = OpenWheel(hud, 0);
-            Play.Data.AddDiamonNum(9);
+            Play.Data.AddDiamondNum(9);
             Play.Click(wheel, "m_BtnDtawDiamond");
             Play.Frames(1);
-            Assert.Equal(9, Play.Data.GetDiamonNum());
+            Assert.Equal(9, Play.Data.GetDiamondNum());
             Assert.Equal(0, Play.Data.wheelData.chance);
             Assert.Equal("Not enough diamonds", Play.Get<Text>(UIMgr.S.FindPanel(EngineUI.FloatMessagePanel), "m_Text").text);
 
-            Play.Data.AddDiamonNum(1);
+            Play.Data.AddDiamondNum(1);
             Play.Click(wheel, "m_BtnDtawDiamond");
             Play.Frames(1);
-            Assert.Equal(0, Play.Data.GetDiamonNum());
+            Assert.Equal(0, Play.Data.GetDiamondNum());
             Assert.False(Play.Get<Button>(wheel, "m_BtnDraw").interactable);
             Play.Seconds(5);
             Assert.Equal((GameCtrl.S.GetBaseCoin() * 100).ToString(), PlayerInfoMgr.playerCoins.ToString());

@@ -24,7 +24,7 @@ namespace Host
                 {
                     GameData data = DataClassHandler<GameData>.data;
                     Console.WriteLine("[{0,3} s] coins {1}  diamonds {2}  ammo {3}  floor {4}", i / 60, PlayerInfoMgr.playerCoins,
-                        data.GetDiamonNum(), TMonoSingleton<GameCtrl>.S.MainShooter.LastCount, data.BoxData.GetCurFloor());
+                        data.GetDiamondNum(), TMonoSingleton<GameCtrl>.S.MainShooter.LastCount, data.BoxData.GetCurFloor());
                 }
             }
         }

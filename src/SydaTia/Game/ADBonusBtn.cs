@@ -16,10 +16,10 @@ namespace SydaTia.Game
         {
             m_TotalTime = 10;
             m_TimerLable.text = string.Format("00 : {0}", m_TotalTime);
-            m_TimerID = TMonoSingleton<Timer>.S.Post2Really(UpdateLable, 1f, m_TotalTime);
+            m_TimerID = TMonoSingleton<Timer>.S.Post2Really(UpdateLabel, 1f, m_TotalTime);
         }
 
-        void UpdateLable(int v)
+        void UpdateLabel(int v)
         {
             m_TotalTime--;
             m_TimerLable.text = string.Format("00 : {0}", m_TotalTime);

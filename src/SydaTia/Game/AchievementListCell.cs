@@ -45,9 +45,9 @@ namespace SydaTia.Game
             m_ClickBtn.onClick.RemoveListener(OnAddLevel);
         }
 
-        public void SetData(int indext,Transform target)
+        public void SetData(int index,Transform target)
         {
-            m_id = indext;
+            m_id = index;
             m_DiamondTarget = target;
             UpdateUI();
         }
@@ -77,7 +77,7 @@ namespace SydaTia.Game
             {
                 // Claimable once progress reaches this level's requirement. Only then can the
                 // button be clicked.
-                m_ClickBtn.interactable = myAchLvData.value >= tdAch.RequirementList[myAchLvData.lv] ? true : false;
+                m_ClickBtn.interactable = myAchLvData.value >= tdAch.RequirementList[myAchLvData.lv];
                 m_CanImg.gameObject.SetActive(myAchLvData.value >= tdAch.RequirementList[myAchLvData.lv]);
 
                 m_ItemBg.sprite = myAchLvData.value >= tdAch.RequirementList[myAchLvData.lv] ? GameExtensions.FindSprite(TMonoSingleton<GameplayMgr>.S.MainLoader, "AchievementPanelSpritesData", "chengjiu_2") : GameExtensions.FindSprite(TMonoSingleton<GameplayMgr>.S.MainLoader, "AchievementPanelSpritesData", "chengjiu_1");

@@ -19,16 +19,16 @@ public class Car
     private NewGamingPanel GamingPanel;
     private ProcessFunction RotationPF;
     private float MoveSpeed;
-    private Ixberex.BigInteger Power = (BigInteger)6;
+    private Ixberex.BigInteger Power = 6;
     int CurCut;
     BigInteger CurGrassS;
     int CurGrassC;
-    float GrassJianGe = 0.36f;
+    float GrassSpacing = 0.36f;
 
-    private bool isRoatation = false;
+    private bool isRotation = false;
     private bool isUpSpeed = false;
 
-    private Ray For;
+    private Ray ForwardRay;
     private RaycastHit hit;
     private RaycastHit[] hits;
 
@@ -50,7 +50,7 @@ public class Car
 
     private int effectIndex;
 
-    private float CutVedioLastTime = 0f;
+    private float CutSoundLastTime = 0f;
 
     private GameObject RoadRoot;
 
@@ -85,13 +85,13 @@ public class Car
         Power = new BigInteger(TDManualStrengthTable.GetData(DataClassHandler<GameData>.data.fireAutomaticData
             .FireAutoLv).strength);
         CurGrassC = TDMissionTable.GetData(DataClassHandler<GameData>.data.GetCurMissionNum() + 1).pliesNumber;
-        GrassJianGe = 0.36f;
+        GrassSpacing = 0.36f;
         // Integer quotient capped at 30. Speed is that times 0.36 * 0.3; a quotient of 30 gives
         // 3.24 and 10 gives 1.08.
         BigInteger Target = Power / CurGrassS / CurGrassC >= 30 ? 30 : Power / CurGrassS / CurGrassC;
-        MoveSpeed =  BigInteger.ToInt64(Target)* GrassJianGe*0.3f;
+        MoveSpeed =  BigInteger.ToInt64(Target)* GrassSpacing*0.3f;
         // Cruise speed 10 * 0.36 = 3.6; it drops to 0 when grass is within 2 units ahead.
-        TempSpeed = 10 * GrassJianGe;
+        TempSpeed = 10 * GrassSpacing;
         LastPos = m_Transform.position;
         Disindex = 0;
         CurDis = Vector3.Distance(pos, RoadRoot.transform.GetChild(1).position);
@@ -116,7 +116,7 @@ public class Car
         GameObject Effect = UnityExtensions.LoadRes("Skill");
         Effect.transform.position = m_Model.transform.position;
         // ProcessFunction gets a 1f delay and a callback that destroys the effect.
-        ProcessFunction CarSkillStart = new ProcessFunction(1f, () =>
+        new ProcessFunction(1f, () =>
         {
             Object.Destroy(Effect);
         });
@@ -170,7 +170,7 @@ public class Car
             // Recomputed every frame, but Power, CurGrassS and CurGrassC only refresh once per
             // Cutcd seconds below.
             BigInteger Target = Power / CurGrassS / CurGrassC >= 30 ? 30 : Power / CurGrassS / CurGrassC;
-            MoveSpeed =  BigInteger.ToInt64(Target)* GrassJianGe*0.3f;
+            MoveSpeed =  BigInteger.ToInt64(Target)* GrassSpacing*0.3f;
             if (Time.time - LastCutTime > Cutcd)
             {
                 LastCutTime = Time.time;
@@ -180,7 +180,7 @@ public class Car
                 CurGrassC = TDMissionTable.GetData(DataClassHandler<GameData>.data.GetCurMissionNum() + 1).pliesNumber;
             }
 
-            if (!isRoatation)
+            if (!isRotation)
             {
                 CheckForwardGrass();
             }
@@ -216,10 +216,10 @@ public class Car
             }
 
             // The cut sound plays at most once per 0.5 seconds, however many pieces are hit.
-            if (Time.time - CutVedioLastTime >= 0.5f)
+            if (Time.time - CutSoundLastTime >= 0.5f)
             {
                 TMonoSingleton<AudioMgr>.S.PlaySoundShoot("GrassV");
-                CutVedioLastTime = Time.time;
+                CutSoundLastTime = Time.time;
             }
             GameObject Effect = TMonoSingleton<GameCtrl>.S.GetGrassEffect();
             Effect.SetActive(true);
@@ -229,7 +229,7 @@ public class Car
             // Detached from the pool root while playing; the callback returns it, turns its
             // children off and hides it.
             Effect.transform.SetParent(null);
-            ProcessFunction a =new ProcessFunction(1f, () =>
+            new ProcessFunction(1f, () =>
             {
                 Effect.transform.SetParent(TMonoSingleton<GameCtrl>.S.GrassEffectRoot.transform);
                 for (int i = 0; i < Effect.transform.childCount; i++)
@@ -244,14 +244,14 @@ public class Car
         // The raycast runs at most every 0.1 seconds; TempSpeed keeps its last value in between.
         if (Time.time - LastRayCheckTime > 0.1f)
         {
-            For = new Ray(m_Transform.GetChild(0).position, m_Transform.forward);
-            Debug.DrawRay(For.origin, For.direction, Color.blue);
+            ForwardRay = new Ray(m_Transform.GetChild(0).position, m_Transform.forward);
+            Debug.DrawRay(ForwardRay.origin, ForwardRay.direction, Color.blue);
 
-            if (Physics.Raycast(For, out hit, 100f,1<<LayerMask.NameToLayer("Grass")))
+            if (Physics.Raycast(ForwardRay, out hit, 100f,1<<LayerMask.NameToLayer("Grass")))
             {
                 if (hit.distance > 2)
                 {
-                    TempSpeed = 10 * GrassJianGe;
+                    TempSpeed = 10 * GrassSpacing;
                 }
                 // 这种情况是前方有草且速度已经减至0
                 else
@@ -261,7 +261,7 @@ public class Car
             }
             else
             {
-                TempSpeed = 10 * GrassJianGe;
+                TempSpeed = 10 * GrassSpacing;
             }
 
             LastRayCheckTime = Time.time;
@@ -274,9 +274,9 @@ public class Car
         float WorkSpeed = Mathf.Max(TempSpeed,MoveSpeed);
             
             // Moves straight toward NextPos and faces it.
-            Vector3 Left = (NextPos - m_Transform.position).normalized;
-            m_Transform.position +=Left * WorkSpeed* Time.deltaTime;
-            m_Transform.forward = Left;
+            Vector3 Direction = (NextPos - m_Transform.position).normalized;
+            m_Transform.position +=Direction * WorkSpeed* Time.deltaTime;
+            m_Transform.forward = Direction;
     }
 
     private void RotationCheck()
@@ -285,7 +285,7 @@ public class Car
         // capped at 36, and Disindex 37 wraps it to 0.
         if (Vector3.Distance(m_Transform.position,NextPos) <= 0.1f)
         {
-            isRoatation = true;
+            isRotation = true;
             int Next = 0;
             Disindex++;
             Next = Disindex + 1;
@@ -311,16 +311,15 @@ public class Car
                 LastRotation = new Vector3(0,45,0);
                 Init();
                 Start();
-                isRoatation = false;
+                isRotation = false;
                 return;
             }
             LastPos = m_Transform.position;
             LastRotation = m_Transform.forward;
-            Vector3 Speed = NextPos - m_Transform.position;
                 LastRotation = NextDir[Index];
                 Index++;
             IndexALL++;
-            isRoatation = false;
+            isRotation = false;
 
         }
     }

@@ -130,7 +130,7 @@ namespace SydaTia.Game
                       {
                           TMonoSingleton<GameObjectPoolMgr>.S.Recycle(numcell);
 
-                          DataClassHandler<GameData>.data.AddDiamonNum(1);
+                          DataClassHandler<GameData>.data.AddDiamondNum(1);
                       });
 
                 }, Random.Range(0f, 0.4f));

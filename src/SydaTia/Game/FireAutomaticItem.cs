@@ -21,7 +21,7 @@ namespace SydaTia.Game
 
         private void Start()
         {
-            UpgradeBtn.onClick.AddListener(OnGrassAddLv);
+            UpgradeBtn.onClick.AddListener(OnFireAutoAddLv);
             m_FreeAdReward.onClick.AddListener(ShowFreeAD);
             m_GroundImg.GetComponentInChildren<Text>().text = TDLanguageTable.Get("UI_Tip1");
         }
@@ -30,14 +30,14 @@ namespace SydaTia.Game
         {
             EventSystem.S.Register(EventID.OnCoinsAdd, OnCoinAddUpdateBtnUI);
             EventSystem.S.Register(EventID.OnFireAutoUnlock, OnFireAutoUnlock);
-            EventSystem.S.Register(EventID.OnAddGroundLv, OnOnAddGroundLv);
+            EventSystem.S.Register(EventID.OnAddGroundLv, OnAddGroundLv);
         }
 
         private void OnDisable()
         {
             EventSystem.S.UnRegister(EventID.OnCoinsAdd, OnCoinAddUpdateBtnUI);
             EventSystem.S.UnRegister(EventID.OnFireAutoUnlock, OnFireAutoUnlock);
-            EventSystem.S.UnRegister(EventID.OnAddGroundLv, OnOnAddGroundLv);
+            EventSystem.S.UnRegister(EventID.OnAddGroundLv, OnAddGroundLv);
         }
 
         public void InitUI()
@@ -49,7 +49,7 @@ namespace SydaTia.Game
             UpdateUnlockImg(!DataClassHandler<GameData>.data.fireAutomaticData.IsUnlock);
             UpdateUI();
 
-            ChangeBntUI();
+            ChangeBtnUI();
             OnIsGround();
         }
 
@@ -74,11 +74,11 @@ namespace SydaTia.Game
                 if (m_MaskBtnImg.gameObject.activeSelf || m_FreeAdReward.gameObject.activeSelf)
                     return;
 
-                ChangeBntUI();
+                ChangeBtnUI();
             }
         }
 
-        void OnGrassAddLv()
+        void OnFireAutoAddLv()
         {
             if (OnIsMaxLv())
             {
@@ -96,7 +96,7 @@ namespace SydaTia.Game
 
             UpdateUI();
 
-            ChangeBntUI();
+            ChangeBtnUI();
             OnIsGround();
         }
 
@@ -138,11 +138,11 @@ namespace SydaTia.Game
                             DataClassHandler<GameData>.data.fireAutomaticData.AddFireAutoLv();
                             UpdateUI();
 
-                            ChangeBntUI();
+                            ChangeBtnUI();
 
                             OnIsGround();
 
-                            DataClassHandler<GameData>.data.AddWatchCont();
+                            DataClassHandler<GameData>.data.AddWatchCount();
 
                             TMonoSingleton<GameCtrl>.S.FreeLevelUpDown();
                         }
@@ -159,7 +159,7 @@ namespace SydaTia.Game
         void OnFireAutoUnlock(int key, params object[] param)
         {
             UpdateUnlockImg(false);
-            ChangeBntUI();
+            ChangeBtnUI();
         }
 
         void UpdateUnlockImg(bool isUnlock)
@@ -168,7 +168,7 @@ namespace SydaTia.Game
             LockImg.gameObject.SetActive(isUnlock);
         }
 
-        void ChangeBntUI()
+        void ChangeBtnUI()
         {
             if (!DataClassHandler<GameData>.data.fireAutomaticData.IsUnlock)
                 return;
@@ -199,7 +199,7 @@ namespace SydaTia.Game
             }
         }
 
-        private void OnOnAddGroundLv(int key, params object[] param)
+        private void OnAddGroundLv(int key, params object[] param)
         {
             if (param == null || param.Length <= 0)
             {

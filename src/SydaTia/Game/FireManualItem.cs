@@ -21,7 +21,7 @@ namespace SydaTia.Game
 
         private void Start()
         {
-            UpgradeBtn.onClick.AddListener(OnGrassAddLv);
+            UpgradeBtn.onClick.AddListener(OnFireManAddLv);
             m_FreeAdReward.onClick.AddListener(ShowFreeAD);
             m_GroundImg.GetComponentInChildren<Text>().text = TDLanguageTable.Get("UI_Tip1");
         }
@@ -30,14 +30,14 @@ namespace SydaTia.Game
         {
             EventSystem.S.Register(EventID.OnCoinsAdd, OnCoinAddUpdateBtnUI);
             EventSystem.S.Register(EventID.OnFireManualUnlock, OnFireManualUnlock);
-            EventSystem.S.Register(EventID.OnAddGroundLv, OnOnAddGroundLv);
+            EventSystem.S.Register(EventID.OnAddGroundLv, OnAddGroundLv);
         }
 
         private void OnDisable()
         {
             EventSystem.S.UnRegister(EventID.OnCoinsAdd, OnCoinAddUpdateBtnUI);
             EventSystem.S.UnRegister(EventID.OnFireManualUnlock, OnFireManualUnlock);
-            EventSystem.S.UnRegister(EventID.OnAddGroundLv, OnOnAddGroundLv);
+            EventSystem.S.UnRegister(EventID.OnAddGroundLv, OnAddGroundLv);
         }
 
         public void InitUI()
@@ -48,7 +48,7 @@ namespace SydaTia.Game
             UpdateUnlockImg(!DataClassHandler<GameData>.data.fireManualData.IsUnlock);
             UpdateUI();
 
-            ChangeBntUI();
+            ChangeBtnUI();
             OnIsGround();
         }
 
@@ -73,11 +73,11 @@ namespace SydaTia.Game
                 if (m_MaskBtnImg.gameObject.activeSelf || m_FreeAdReward.gameObject.activeSelf)
                     return;
 
-                ChangeBntUI();
+                ChangeBtnUI();
             }
         }
 
-        void OnGrassAddLv()
+        void OnFireManAddLv()
         {
             if (OnIsMaxLv())
             {
@@ -95,7 +95,7 @@ namespace SydaTia.Game
 
             UpdateUI();
 
-            ChangeBntUI();
+            ChangeBtnUI();
             OnIsGround();
 
             if (TMonoSingleton<GameCtrl>.S.CheckTapPowerFunc != null)
@@ -140,11 +140,11 @@ namespace SydaTia.Game
                             DataClassHandler<GameData>.data.fireManualData.AddFireManLv();
                             UpdateUI();
 
-                            ChangeBntUI();
+                            ChangeBtnUI();
 
                             OnIsGround();
 
-                            DataClassHandler<GameData>.data.AddWatchCont();
+                            DataClassHandler<GameData>.data.AddWatchCount();
 
                             TMonoSingleton<GameCtrl>.S.FreeLevelUpDown();
                         }
@@ -161,7 +161,7 @@ namespace SydaTia.Game
         void OnFireManualUnlock(int key, params object[] param)
         {
             UpdateUnlockImg(false);
-            ChangeBntUI();
+            ChangeBtnUI();
         }
 
         void UpdateUnlockImg(bool isUnlock)
@@ -170,7 +170,7 @@ namespace SydaTia.Game
             LockImg.gameObject.SetActive(isUnlock);
         }
 
-        void ChangeBntUI()
+        void ChangeBtnUI()
         {
             if (!DataClassHandler<GameData>.data.fireManualData.IsUnlock)
                 return;
@@ -201,7 +201,7 @@ namespace SydaTia.Game
             }
         }
 
-        private void OnOnAddGroundLv(int key, params object[] param)
+        private void OnAddGroundLv(int key, params object[] param)
         {
             if (param == null || param.Length <= 0)
             {

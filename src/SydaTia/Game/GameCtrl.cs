@@ -12,10 +12,10 @@ namespace SydaTia.Game
     /// </summary>
     public class GameCtrl : TMonoSingleton<GameCtrl>
     {
-        // A field is GridSize x GridSize grass pieces, GrassJianGe apart as in Car.
+        // A field is GridSize x GridSize grass pieces, GrassSpacing apart as in Car.
         private const int GridSize = 10;
-        private const float GrassJianGe = 0.36f;
-        private const float Half = (GridSize - 1) * GrassJianGe * 0.5f;
+        private const float GrassSpacing = 0.36f;
+        private const float Half = (GridSize - 1) * GrassSpacing * 0.5f;
         private const int CarPointCount = 37;
 
         public GameObject Floor;
@@ -85,7 +85,7 @@ namespace SydaTia.Game
             }
 
             MainShooter = new Shooter();
-            ChangeWeapen(data.GetWeaponId());
+            ChangeWeapon(data.GetWeaponId());
 
             UpGround2Creat(true);
 
@@ -192,11 +192,11 @@ namespace SydaTia.Game
                 for (int z = 0; z < GridSize; z++)
                 {
                     GameObject grass = TakeGrass(plies);
-                    grass.transform.position = new Vector3(x * GrassJianGe - Half, 0, z * GrassJianGe - Half);
+                    grass.transform.position = new Vector3(x * GrassSpacing - Half, 0, z * GrassSpacing - Half);
                 }
             }
 
-            m_Box.transform.position = new Vector3(Random.Range(0, GridSize) * GrassJianGe - Half, 0, Random.Range(0, GridSize) * GrassJianGe - Half);
+            m_Box.transform.position = new Vector3(Random.Range(0, GridSize) * GrassSpacing - Half, 0, Random.Range(0, GridSize) * GrassSpacing - Half);
             m_Box.SetActive(true);
 
             CheckAttributeUnlock();
@@ -389,9 +389,9 @@ namespace SydaTia.Game
             }
         }
 
-        public void ChangeWeapen(int id)
+        public void ChangeWeapon(int id)
         {
-            MainShooter.ChangeWeapen(id);
+            MainShooter.ChangeWeapon(id);
         }
 
         public void SetCarTexture(int id)

@@ -208,7 +208,7 @@ namespace SydaTia.Game
             SetDataDirty();
         }
 
-        public void AddDiamonNum(int num)
+        public void AddDiamondNum(int num)
         {
             DiamondNum += num;
             // Negative amounts spend diamonds. The total is clamped at 0, so overspending just
@@ -221,7 +221,7 @@ namespace SydaTia.Game
             TSingleton<EventSystem>.S.Send(EventID.OnAddDiamon);
         }
 
-        public int GetDiamonNum()
+        public int GetDiamondNum()
         {
             return DiamondNum;
         }
@@ -482,12 +482,12 @@ namespace SydaTia.Game
             SetDataDirty();
         }
 
-        public int GetWatchCont()
+        public int GetWatchCount()
         {
             return m_WatchCont;
         }
 
-        public void AddWatchCont()
+        public void AddWatchCount()
         {
             m_WatchCont++;
             SetDataDirty();
@@ -505,7 +505,7 @@ namespace SydaTia.Game
         public void SetWeaponId(int id)
         {
             m_WeaponId = id;
-            TMonoSingleton<GameCtrl>.S.ChangeWeapen(id);
+            TMonoSingleton<GameCtrl>.S.ChangeWeapon(id);
             TSingleton<EventSystem>.S.Send(EventID.ShowWeaponId, id);
             SetDataDirty();
         }
@@ -556,11 +556,11 @@ namespace SydaTia.Game
             return MissionCount;
         }
 
-        public int GetGuidCount()
+        public int GetGuideCount()
         {
             return GuidCount;
         }
-        public int AddGuidCount()
+        public int AddGuideCount()
         {
             GuidCount++;
             SetDataDirty();
@@ -693,7 +693,7 @@ namespace SydaTia.Game
         /// <summary>
         /// Replaces experience outright. Negative values are clamped to 0.
         /// </summary>
-        public void SetExpCont(BigInteger count)
+        public void SetExpCount(BigInteger count)
         {
             m_EXPCount = count;
             if (m_EXPCount < 0)
@@ -734,13 +734,13 @@ namespace SydaTia.Game
             SetDataDirty();
         }
 
-        public void RemvoeInCDSkillList()
+        public void RemoveInCDSkillList()
         {
             // Removes one entry if any exist. On an empty list only the dirty mark happens.
-            int list = m_InCDSkillList.Count;
-            if (list > 0)
+            int count = m_InCDSkillList.Count;
+            if (count > 0)
             {
-                m_InCDSkillList.RemoveAt(list - 1);
+                m_InCDSkillList.RemoveAt(count - 1);
             }
             SetDataDirty();
         }
@@ -768,7 +768,7 @@ namespace SydaTia.Game
             SetDataDirty();
         }
 
-        public void ReduceLevelUnlockWeapenADCount(int id)
+        public void ReduceLevelUnlockWeaponADCount(int id)
         {
             // id is used as a list index, not looked up by weapon id. It must lie in 0..Count-1.
             m_WeaponDataList[id].ReduceADCount();
@@ -1119,7 +1119,7 @@ namespace SydaTia.Game
                 {
                     // Stored levels count from 1, and the list counts from 0. Example: lv 2 reads
                     // RequirementList[1].
-                    return TDMyAchievementTable.GetData(id).RequirementList[(int)lv - 1];
+                    return TDMyAchievementTable.GetData(id).RequirementList[lv - 1];
                 }
             }
             return -1;
@@ -1138,7 +1138,7 @@ namespace SydaTia.Game
                 {
                     // Uses the same level-to-index mapping as GetRequirement, so lv 1 reads
                     // RewardList[0].
-                    return TDMyAchievementTable.GetData(id).RewardList[(int)lv - 1];
+                    return TDMyAchievementTable.GetData(id).RewardList[lv - 1];
                 }
             }
             return -1;
@@ -1159,7 +1159,7 @@ namespace SydaTia.Game
         public void AddLv()
         {
             // Level stays at topLevel or below.
-            if ((int)lv >= TDMyAchievementTable.GetData(id).topLevel)
+            if (lv >= TDMyAchievementTable.GetData(id).topLevel)
             {
                 return;
             }
@@ -1177,7 +1177,7 @@ namespace SydaTia.Game
             }
             // RequirementList is indexed by the current lv, so the threshold checked is the one
             // for the next level. The topLevel check above keeps this index within the list.
-            if (!isShowWarn && value >= TDMyAchievementTable.GetData(id).RequirementList[(int)lv])
+            if (!isShowWarn && value >= TDMyAchievementTable.GetData(id).RequirementList[lv])
             {
                 // The warn panel opens at most once per level step. isShowWarn blocks repeats
                 // until SetIsShowWarn clears it.

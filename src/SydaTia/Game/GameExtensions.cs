@@ -34,7 +34,7 @@ namespace SydaTia.Game
                         TMonoSingleton<GameObjectPoolMgr>.S.Recycle(cell);
                         if (type == 1)
                         {
-                            DataClassHandler<GameData>.data.AddDiamonNum(1);
+                            DataClassHandler<GameData>.data.AddDiamondNum(1);
                         }
                         else
                         {

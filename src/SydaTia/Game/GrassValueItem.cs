@@ -60,13 +60,13 @@ namespace SydaTia.Game
         private void OnEnable()
         {
             TSingleton<EventSystem>.S.Register(EventID.OnCoinsAdd, OnCoinAddUpdateBtnUI);
-            TSingleton<EventSystem>.S.Register(EventID.OnAddGroundLv, OnOnAddGroundLv);
+            TSingleton<EventSystem>.S.Register(EventID.OnAddGroundLv, OnAddGroundLv);
         }
 
         private void OnDisable()
         {
             TSingleton<EventSystem>.S.UnRegister(EventID.OnCoinsAdd, OnCoinAddUpdateBtnUI);
-            TSingleton<EventSystem>.S.UnRegister(EventID.OnAddGroundLv, OnOnAddGroundLv);
+            TSingleton<EventSystem>.S.UnRegister(EventID.OnAddGroundLv, OnAddGroundLv);
 
         }
 
@@ -78,7 +78,7 @@ namespace SydaTia.Game
             m_cost = new BigInteger(TDValueTable.GetData(DataClassHandler<GameData>.data.grassvalueData.GrassValueLv).cost);
             m_FreeAdReward.transform.GetChild(0).GetComponent<Text>().text = TDLanguageTable.Get("Button_Free");
             UpdateUI();    //更新UI
-            ChangeBntUI();
+            ChangeBtnUI();
             OnIsGround();
         }
 
@@ -104,7 +104,7 @@ namespace SydaTia.Game
                 // If either the mask or the ad button is already showing, the choice is kept, so
                 // each coin change does not redraw the random ad pick.
                 if (m_MaskBtnImg.gameObject.activeSelf || m_FreeAdReward.gameObject.activeSelf) return;
-                ChangeBntUI();
+                ChangeBtnUI();
             }
         }
 
@@ -129,7 +129,7 @@ namespace SydaTia.Game
             // The UI refreshes even when coins were short, which also replays the text scale
             // animation.
             UpdateUI();
-            ChangeBntUI();
+            ChangeBtnUI();
             OnIsGround();
         }
 
@@ -183,10 +183,10 @@ namespace SydaTia.Game
                         m_FreeAdReward.interactable = true;
                         DataClassHandler<GameData>.data.grassvalueData.AddGrassValueLv();
                         UpdateUI();
-                        ChangeBntUI();
+                        ChangeBtnUI();
                         OnIsGround();
 
-                        DataClassHandler<GameData>.data.AddWatchCont();
+                        DataClassHandler<GameData>.data.AddWatchCount();
                         // Reported after the level rises, so the free upgrade is counted once per
                         // rewarded ad.
                         TMonoSingleton<GameCtrl>.S.FreeLevelUpDown();
@@ -204,7 +204,7 @@ namespace SydaTia.Game
         /// <summary>
         /// 当升级无法点击时更改按钮UI
         /// </summary>
-        private void ChangeBntUI()
+        private void ChangeBtnUI()
         {
             m_cost = new BigInteger(TDValueTable.GetData(DataClassHandler<GameData>.data.grassvalueData.GrassValueLv).cost);
             if (m_cost > PlayerInfoMgr.playerCoins)
@@ -242,7 +242,7 @@ namespace SydaTia.Game
             }
         }
 
-        private void OnOnAddGroundLv(int key, object[] param)
+        private void OnAddGroundLv(int key, object[] param)
         {
             // The event must carry the new ground level as its first value.
             if (param == null || param.Length <= 0) return;
@@ -256,7 +256,7 @@ namespace SydaTia.Game
 
         private void OnIsGround()
         {
-            // This only shows the hint; hiding it is left to OnOnAddGroundLv when the ground level
+            // This only shows the hint; hiding it is left to OnAddGroundLv when the ground level
             // catches up.
             int lv = DataClassHandler<GameData>.data.GetGroundLv();
             if (lv < TDValueTable.GetData(DataClassHandler<GameData>.data.grassvalueData.GrassValueLv).ground)

@@ -88,9 +88,7 @@ namespace SydaTia.Game
             CurGroundLv = DataClassHandler<GameData>.data.GetGroundLv();
             if (CurGroundLv <= TDGroundTable.count - 1)
             {
-                string _cost = TDGroundTable.GetData(DataClassHandler<GameData>.data.GetGroundLv() + 1).unlockCost;
-
-                NeedCost = new BigInteger(_cost);
+                NeedCost = new BigInteger(TDGroundTable.GetData(DataClassHandler<GameData>.data.GetGroundLv() + 1).unlockCost);
                 m_Text.text = StringHelper.FormatBigMoney(NeedCost);
 
                 // The mask reflects affordability only at open time and is not refreshed while the

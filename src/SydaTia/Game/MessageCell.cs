@@ -38,11 +38,11 @@ namespace SydaTia.Game
         /// </summary>
         protected bool m_IsForceShowImg;
 
-        public MessageCell(string msg, string imgName = "", System.Action callBall = null)
+        public MessageCell(string msg, string imgName = "", System.Action callBack = null)
         {
             m_lable = msg;
             m_ImgName = imgName;
-            m_CallBack = callBall;
+            m_CallBack = callBack;
         }
 
         public string lable
@@ -82,7 +82,7 @@ namespace SydaTia.Game
 
         /// <summary>
         /// Setters return this so calls chain, e.g.
-        /// MessageCell.Builder(msg).UpdateItemPostionInfo().PostMsg().
+        /// MessageCell.Builder(msg).UpdateItemPositionInfo().PostMsg().
         /// </summary>
         public MessageCell ResetLable(string des)
         {
@@ -96,7 +96,7 @@ namespace SydaTia.Game
         /// <param name="imgPos"></param>
         /// <param name="buttonPos"></param>
         /// <returns></returns>
-        public MessageCell UpdateItemPostionInfo(BerthType textPos = BerthType.Center, BerthType imgPos = BerthType.Top, BerthType buttonPos = BerthType.Bottom)
+        public MessageCell UpdateItemPositionInfo(BerthType textPos = BerthType.Center, BerthType imgPos = BerthType.Top, BerthType buttonPos = BerthType.Bottom)
         {
             // Called without arguments, this places text at Center, the image at Top and buttons
             // at Bottom.
@@ -122,9 +122,9 @@ namespace SydaTia.Game
             return this;
         }
 
-        public MessageCell SetForceShowImg(bool isForeceShow)
+        public MessageCell SetForceShowImg(bool isForceShow)
         {
-            m_IsForceShowImg = isForeceShow;
+            m_IsForceShowImg = isForceShow;
             return this;
         }
 

@@ -122,12 +122,12 @@ namespace SydaTia.Game
 		{
 			// The price check comes before spending, so the diamond count is never taken below the
 			// cost.
-			if (DataClassHandler<GameData>.data.GetDiamonNum() < m_tddata.unlockCost)
+			if (DataClassHandler<GameData>.data.GetDiamondNum() < m_tddata.unlockCost)
 			{
 				TSingleton<FloatMessage>.S.ShowMsg(TDLanguageTable.Get("ShortDiamonds"));
 				return;
 			}
-			DataClassHandler<GameData>.data.AddDiamonNum(-m_tddata.unlockCost);
+			DataClassHandler<GameData>.data.AddDiamondNum(-m_tddata.unlockCost);
 			DataClassHandler<GameData>.data.mowerData.UnlockMower(m_id);
 			m_BuyBtn.gameObject.SetActive(false);
 			// A freshly bought skin is not in use yet, so it shows the "use" button.

@@ -26,7 +26,7 @@ namespace SydaTia.Game
         {
             return new MyActionHandler();
         }
-        public MyActionHandler BingingKeyValue(KeyCode key, Run value)
+        public MyActionHandler BindingKeyValue(KeyCode key, Run value)
         {
             this.keyCode = key;
             this.keycodeRun = value;

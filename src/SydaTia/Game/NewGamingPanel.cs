@@ -61,14 +61,14 @@ namespace SydaTia.Game
 
 
         private float LastSaveTime;
-        private float LastShowShooterPanleTime;
+        private float LastShowShooterPanelTime;
         private float CurSkill003DurTime;
         /// <summary>
-        /// Seconds one skill 003 activation adds. Totals are capped at MaxSkill002DurTime, so 1800
+        /// Seconds one skill 003 activation adds. Totals are capped at MaxSkill003DurTime, so 1800
         /// / 180 means ten stacked activations fill the bar.
         /// </summary>
         private float AddEveryDurTime = 180;
-        private float MaxSkill002DurTime = 1800;
+        private float MaxSkill003DurTime = 1800;
         /// <summary>
         /// Full ammo count. The fill bar is Count / MaxCount, so 50 shows as 0.2 and "50/250".
         /// </summary>
@@ -143,7 +143,7 @@ namespace SydaTia.Game
         {
             m_resloader = ResLoader.Allocate("NewGamingPanel", null);
 
-            LastShowShooterPanleTime = Time.time;
+            LastShowShooterPanelTime = Time.time;
             CoinCheck = Time.time;
 
             m_GrassValueItem.InitUI();
@@ -165,9 +165,9 @@ namespace SydaTia.Game
 
             // Only the first four of these registrations are undone in OnDisable. Any change here
             // must be matched there.
-            TSingleton<EventSystem>.S.Register(EventID.OnCoinsAdd, UpdateGoldtext);
+            TSingleton<EventSystem>.S.Register(EventID.OnCoinsAdd, UpdateGoldText);
             TSingleton<EventSystem>.S.Register(EventID.AddWatchADCount,OnRedPoint);
-            TSingleton<EventSystem>.S.Register(EventID.OnAddDiamon, UpdateDiamontext);
+            TSingleton<EventSystem>.S.Register(EventID.OnAddDiamon, UpdateDiamondText);
             TSingleton<EventSystem>.S.Register(EventID.OnAddBoxCountList, UpdateBoxCountUI);
             TSingleton<EventSystem>.S.Register(EventID.OnUpGround2Creat, UpdateBossRoundUI);
             TSingleton<EventSystem>.S.Register(EventID.DiamondRewardGuide, OnDiamondRewardGuide);
@@ -178,7 +178,7 @@ namespace SydaTia.Game
             m_BoxBtn.onClick.AddListener(() => { 
                 UIMgr.S.OpenTopPanel(UIID.UnlockBoxPanel);
             });
-            m_BonusButton.onClick.AddListener(ADGetBouns);
+            m_BonusButton.onClick.AddListener(ADGetBonus);
             m_BonusButton.transform.GetChild(0).GetComponent<Text>().text = TDLanguageTable.Get("UI_Bonus");
 
             
@@ -319,7 +319,7 @@ namespace SydaTia.Game
             #endregion
 
             m_GoldText.text    = StringHelper.FormatBigMoney(PlayerInfoMgr.playerCoins);
-            m_DiamonText.text = DataClassHandler<GameData>.data.GetDiamonNum().ToString();
+            m_DiamonText.text = DataClassHandler<GameData>.data.GetDiamondNum().ToString();
             m_ShooterBtnText.text = TDLanguageTable.Get("Button_Fill");
             // The first bonus offer appears after a random 45 to 75 seconds. DoShowBonus then
             // reposts itself with a new delay, so the offer keeps recurring.
@@ -349,9 +349,9 @@ namespace SydaTia.Game
         /// </summary>
         private void OnDisable()
         {
-            TSingleton<EventSystem>.S.UnRegister(EventID.OnCoinsAdd, UpdateGoldtext);
+            TSingleton<EventSystem>.S.UnRegister(EventID.OnCoinsAdd, UpdateGoldText);
             TSingleton<EventSystem>.S.UnRegister(EventID.AddWatchADCount, OnRedPoint);
-            TSingleton<EventSystem>.S.UnRegister(EventID.OnAddDiamon, UpdateDiamontext);
+            TSingleton<EventSystem>.S.UnRegister(EventID.OnAddDiamon, UpdateDiamondText);
             TSingleton<EventSystem>.S.UnRegister(EventID.OnAddBoxCountList, UpdateBoxCountUI);
         }
 
@@ -361,9 +361,9 @@ namespace SydaTia.Game
         }
 
         #region 表格数据刷新
-        public void SetAddGold(string vlaue)
+        public void SetAddGold(string value)
         {
-            m_GoldAddText.text = ("X " + vlaue);
+            m_GoldAddText.text = ("X " + value);
         }
         #endregion
 
@@ -394,7 +394,7 @@ namespace SydaTia.Game
         /// <summary>
         /// 开启轮盘按钮功能
         /// </summary>
-        public void OpenWeelPanel()
+        public void OpenWheelPanel()
         {
             m_BtnWheel.gameObject.SetActive(true);
             ShowWheelTips();
@@ -465,13 +465,12 @@ namespace SydaTia.Game
                 // Each activation adds 180 s, capped at 1800 s. For example, 1700 + 180 gives
                 // 1800, not 1880.
                 CurSkill003DurTime = CurSkill003DurTime + AddEveryDurTime;
-                CurSkill003DurTime = Math.Min(CurSkill003DurTime, MaxSkill002DurTime);
+                CurSkill003DurTime = Math.Min(CurSkill003DurTime, MaxSkill003DurTime);
                 // Resetting LastSaveTime here stops the per-second save in Skill003DurTimeCheckUI
                 // from overwriting the value saved just below.
                 LastSaveTime = Time.time;
                 // Stored as whole seconds, so up to one second is lost on each save.
-                int SaveInt = (int)CurSkill003DurTime;
-                DataClassHandler<GameData>.data.SaveSkill003DurTime(SaveInt);
+                DataClassHandler<GameData>.data.SaveSkill003DurTime((int)CurSkill003DurTime);
                 TMonoSingleton<GameCtrl>.S.Skill003(CurSkill003DurTime);
                 DataClassHandler<GameData>.data.AddSkill003TapTimes();
                 m_BtnSkill003.gameObject.SetActive(false);
@@ -494,12 +493,11 @@ namespace SydaTia.Game
                     DataClassHandler<GameData>.data.AddTotalWatchADCount();
                     Skill002TimesShow.gameObject.SetActive(true);
                     CurSkill003DurTime = CurSkill003DurTime + AddEveryDurTime;
-                    CurSkill003DurTime = Math.Min(CurSkill003DurTime, MaxSkill002DurTime);
+                    CurSkill003DurTime = Math.Min(CurSkill003DurTime, MaxSkill003DurTime);
                     LastSaveTime = Time.time;
-                    int SaveInt = (int)CurSkill003DurTime;
-                    DataClassHandler<GameData>.data.SaveSkill003DurTime(SaveInt);
+                    DataClassHandler<GameData>.data.SaveSkill003DurTime((int)CurSkill003DurTime);
                     TMonoSingleton<GameCtrl>.S.Skill003(CurSkill003DurTime);
-                    Skill003Dur.fillAmount = (float)CurSkill003DurTime / (float)MaxSkill002DurTime;
+                    Skill003Dur.fillAmount = CurSkill003DurTime / MaxSkill003DurTime;
 
                 }
             })
@@ -639,8 +637,7 @@ namespace SydaTia.Game
             // not marked open (Skill003UIPanel).
             if (Time.time - LastSaveTime > 1 && CurSkill003DurTime > 0&& Skill003UIPanel!=true)
             {
-                int SaveInt = (int)CurSkill003DurTime;
-                DataClassHandler<GameData>.data.SaveSkill003DurTime(SaveInt);
+                DataClassHandler<GameData>.data.SaveSkill003DurTime((int)CurSkill003DurTime);
                 LastSaveTime = Time.time;
             }
             if (CurSkill003DurTime > 0)
@@ -657,7 +654,7 @@ namespace SydaTia.Game
                 }
                 // The fill is computed before this frame's deltaTime is subtracted, so the bar
                 // trails the timer by one frame.
-                Skill003Dur.fillAmount = (float)CurSkill003DurTime / (float)MaxSkill002DurTime;
+                Skill003Dur.fillAmount = CurSkill003DurTime / MaxSkill003DurTime;
                 CurSkill003DurTime = CurSkill003DurTime - Time.deltaTime;
 
                 // Clamped to 0 so a large deltaTime cannot leave a negative time. This is also the
@@ -724,8 +721,8 @@ namespace SydaTia.Game
                 Animator Target = null;
                 
                 // Random.Range(0, 100) gives 0..99, so "<= 50" picks skill 002 in 51 of 100 cases.
-                int TapRandam = Random.Range(0, 100);
-                if (TapRandam <= 50)
+                int TapRandom = Random.Range(0, 100);
+                if (TapRandom <= 50)
                 {
                     Target = m_BtnSkill002.GetComponent<Animator>();
                     if (DataClassHandler<GameData>.data.GetSkill002TapTimes() != 0)
@@ -763,11 +760,11 @@ namespace SydaTia.Game
                 Target.enabled = true;
 
                 // 实现了飞出和停顿几秒后回嗖的过程
-               FlyAD = new ProcessFunction(0, 0, 1,15 , (float a) =>
+               FlyAD = new ProcessFunction(0, 0, 1,15 , (float progress) =>
                {
                    if (Target.enabled)
                    {
-                       Target.Play("FlySkill001", 0, a);
+                       Target.Play("FlySkill001", 0, progress);
                    }
                 },
                 () =>
@@ -801,8 +798,7 @@ namespace SydaTia.Game
                 // The hint needs 10% more coins than the next level's unlock cost. For example, a
                 // cost of 1000 needs more than 1100 coins.
                 BigInteger CheckUnlockBigint = new BigInteger(CheckUnlock)*new BigInteger(11)/new BigInteger(10);
-                BigInteger CheckUnlockTxt = CheckUnlockBigint;
-                if (PlayerInfoMgr.playerCoins>CheckUnlockTxt)
+                if (PlayerInfoMgr.playerCoins>CheckUnlockBigint)
                 {
                     // The pulse is already running. Returning skips the color update below while
                     // coins stay above the threshold.
@@ -847,8 +843,8 @@ namespace SydaTia.Game
         private void ShooterCountCheckUI()
         {
             // After 10 s since the last reset, empty ammo (LastCount == 0) opens the ShooterPanel
-            // and pauses the shooter. CheckLastShowShooterPanleTime restarts the wait.
-            if (Time.time - LastShowShooterPanleTime > 10)
+            // and pauses the shooter. CheckLastShowShooterPanelTime restarts the wait.
+            if (Time.time - LastShowShooterPanelTime > 10)
             {
                 if(MainShooter==null)
                 {
@@ -982,7 +978,7 @@ namespace SydaTia.Game
             m_ScrollRect.DoScrollHorizontal(0.88f, 0.25f);
         }
 
-        private void UpdateScrollUI(Vector2 arg0)
+        private void UpdateScrollUI(Vector2 position)
         {
             if (m_ScrollRect.horizontalNormalizedPosition < 0.09f)
             {
@@ -1017,16 +1013,16 @@ namespace SydaTia.Game
         /// </summary>
         /// <param name="key"></param>
         /// <param name="param"></param>
-        private void UpdateDiamontext(int key, object[] param)
+        private void UpdateDiamondText(int key, object[] param)
         {
-            m_DiamonText.text = DataClassHandler<GameData>.data.GetDiamonNum().ToString();
+            m_DiamonText.text = DataClassHandler<GameData>.data.GetDiamondNum().ToString();
         }
 
-        void UpdateGoldtext(int key, object[] param)
+        void UpdateGoldText(int key, object[] param)
         {
             m_GoldText.text = StringHelper.FormatBigMoney(PlayerInfoMgr.playerCoins);
             SetGoldSize(goldSize);
-            CheckGardenRedPiont();
+            CheckGardenRedPoint();
         }
 
         void SetGoldSize(float size)
@@ -1054,13 +1050,13 @@ namespace SydaTia.Game
                 m_BonusGetLabel.text = StringHelper.FormatBigBonus(m_BonusNum);
                 m_BonusButton.gameObject.SetActive(true);
 
-                ShowBounsAnim();
+                ShowBonusAnim();
             }
             int sec = RandomHelper.Range(45, 75);
             TMonoSingleton<Timer>.S.Post2Scale(DoShowBonus, sec, 1);
         }
 
-        private void ShowBounsAnim()
+        private void ShowBonusAnim()
         {
             //摇动效果
             m_BonusButton.transform.DOShakeRotation(20, new Vector3(0,0,10), 20, 90).OnComplete(OnAnimComplete);
@@ -1071,13 +1067,13 @@ namespace SydaTia.Game
             m_BonusButton.gameObject.SetActive(false);
         }
 
-        public void CheckLastShowShooterPanleTime()                     //开启UI后调用那个
+        public void CheckLastShowShooterPanelTime()                     //开启UI后调用那个
         {
-            LastShowShooterPanleTime = Time.time;
+            LastShowShooterPanelTime = Time.time;
             TMonoSingleton<GameCtrl>.S.MainShooter.IsUIStop = false;
         }
 
-        private void ADGetBouns()
+        private void ADGetBonus()
         {
             AdDisplayer.Builder()
             .SetOnAdShowResultCallback((isShowSuccess, isRewardSuccess, isClick, rewardID) =>
@@ -1254,7 +1250,7 @@ namespace SydaTia.Game
                         // Each gem is credited only when its flight ends. With count 4, the total
                         // rises by 1 four times, each after up to 0.4 s delay plus 0.3 s of
                         // flight.
-                        DataClassHandler<GameData>.data.AddDiamonNum(1);
+                        DataClassHandler<GameData>.data.AddDiamondNum(1);
                     });
                 }, UnityEngine.Random.Range(0f, 0.4f));
             }
@@ -1293,15 +1289,15 @@ namespace SydaTia.Game
             TMonoSingleton<GameCtrl>.S.EnterGardenSystem();
         }
 
-        private void CheckGardenRedPiont()
+        private void CheckGardenRedPoint()
         {
-            ChcekGardenGuide();
+            CheckGardenGuide();
             //t1:今日金币已经足够升级花园了
             m_GardenRedPointImg.gameObject.SetActive(
                 PlayerInfoMgr.playerCoins >= new BigInteger(TDGardenTable.GetData(Mathf.Min(DataClassHandler<GameData>.data.gardenData.GardenLevel + 1, TDGardenTable.count - 1)).cost));
         }
 
-        private void ChcekGardenGuide()
+        private void CheckGardenGuide()
         {
             if(DataClassHandler<GameData>.data.GardenGuide == true)
             {

@@ -80,7 +80,7 @@ namespace SydaTia.Game
             }
         }
 
-        public void ChangeWeapen(int id)
+        public void ChangeWeapon(int id)
         {
             WeaponId = id;
             while (m_Pool.Count > 0)

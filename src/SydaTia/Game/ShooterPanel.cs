@@ -53,7 +53,7 @@ namespace SydaTia.Game
         private void ClosePanel()
         {
             CloseSelfPanel();
-            GetGamingPanel().CheckLastShowShooterPanleTime();
+            GetGamingPanel().CheckLastShowShooterPanelTime();
         }
 
         private NewGamingPanel GetGamingPanel()

@@ -46,7 +46,7 @@ namespace SydaTia.Game
 				ClickHuiBtn();
 			});
 			m_huangBtn.onClick.AddListener(() => {
-                OnHuanglock();
+                ClickHuangBtn();
             });
 		}
 
@@ -83,7 +83,7 @@ namespace SydaTia.Game
 			m_huangText.text = "+$"+ (count*2).FormatBigMoney();
 		}
 
-		void OnHuanglock()
+		void ClickHuangBtn()
 		{
 			// Without a ready rewarded ad the player gets a tip and nothing is paid or cleared.
 			if (!TSingleton<AdsMgr>.S.GetAdInterface("Reward0").isAdReady)

@@ -44,12 +44,12 @@ namespace SydaTia.Game
             m_UseBtn.onClick.RemoveListener(UseWeapon);
         }
 
-        public void InitWeaponData(int id ,ResLoader reloader)
+        public void InitWeaponData(int id ,ResLoader resLoader)
         {
             m_id = id;
             m_data = DataClassHandler<GameData>.data.GetWeaponDataList()[id];
             m_tddata = TDWeaponTable.GetData(id);
-            m_Icon.sprite = GameExtensions.FindSprite(reloader, "WeaponIconSpritesData", TDWeaponTable.GetData(id).skillImgName);
+            m_Icon.sprite = GameExtensions.FindSprite(resLoader, "WeaponIconSpritesData", TDWeaponTable.GetData(id).skillImgName);
             m_Icon.SetNativeSize();
             m_WeaponName.text = TDLanguageTable.Get(m_tddata.languageId);
             m_UsingImg.transform.GetChild(0).GetComponent<Text>().text = TDLanguageTable.Get("UI_Using");
@@ -79,10 +79,10 @@ namespace SydaTia.Game
             {
                 BlackMaskImg.gameObject.SetActive(false);
                 HideOrShowADImgBtn(false, false);
-                // isusing is true when this weapon is not the equipped one. In that case the Use
+                // canUse is true when this weapon is not the equipped one. In that case the Use
                 // button shows, otherwise the in-use image.
-                bool isusing = DataClassHandler<GameData>.data.GetWeaponId() != id;
-                HideOrShowUsingBtn(isusing, !isusing);
+                bool canUse = DataClassHandler<GameData>.data.GetWeaponId() != id;
+                HideOrShowUsingBtn(canUse, !canUse);
             }
             else
             {
@@ -95,12 +95,12 @@ namespace SydaTia.Game
         {
             // Balance is checked before the deduction, so this path never spends more diamonds
             // than are held.
-            if (DataClassHandler<GameData>.data.GetDiamonNum() < m_tddata.aDNum)
+            if (DataClassHandler<GameData>.data.GetDiamondNum() < m_tddata.aDNum)
             {
                 TSingleton<FloatMessage>.S.ShowMsg(TDLanguageTable.Get("ShortDiamonds"));
                 return;
             }
-            DataClassHandler<GameData>.data.AddDiamonNum(-m_tddata.aDNum);
+            DataClassHandler<GameData>.data.AddDiamondNum(-m_tddata.aDNum);
             m_data.SetIsOnlock();
             SetUnlock();
         }

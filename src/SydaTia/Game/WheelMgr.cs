@@ -29,7 +29,7 @@ namespace SydaTia.Game
         /// Picks a slot by the table's weights, e.g. weights 25 and 15 give the first slot 25 of 40
         /// draws, and counts the draw in the saved wheel data.
         /// </summary>
-        public int GetRandamRewardId()
+        public int GetRandomRewardId()
         {
             int totalWeight = 0;
             foreach (TDWheel row in TDWheelTable.dataList)

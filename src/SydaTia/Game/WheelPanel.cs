@@ -47,7 +47,7 @@ namespace SydaTia.Game
 		/// centred in its segment.
 		/// </summary>
 		private int m_RewardCount = 8;
-		private float m_Offect = 22.5f;
+		private float m_Offset = 22.5f;
 
 		protected override void OnUIInit()
 		{
@@ -70,12 +70,12 @@ namespace SydaTia.Game
         {
             
 			// A diamond spin costs 10 and is refused without charging when the balance is lower.
-			if (DataClassHandler<GameData>.data.GetDiamonNum() < 10)
+			if (DataClassHandler<GameData>.data.GetDiamondNum() < 10)
 			{
 				TSingleton<FloatMessage>.S.ShowMsg(TDLanguageTable.Get("ShortDiamonds"));
 				return;
 			}
-			DataClassHandler<GameData>.data.AddDiamonNum(-10);
+			DataClassHandler<GameData>.data.AddDiamondNum(-10);
 			TMonoSingleton<AudioMgr>.S.PlaySound(SoundButton.defaultClickSound);
 
 			CheckWheel();
@@ -159,8 +159,7 @@ namespace SydaTia.Game
 			int hour = sum / 3600;     //计算小时数.
 			int min = (sum - hour * 3600) / 60;
 			int sec = sum - (hour * 3600) - (min * 60);
-			string str = string.Format("{0:D2}:{1:D2}:{2:D2}", hour, min, sec);
-			return str;
+			return string.Format("{0:D2}:{1:D2}:{2:D2}", hour, min, sec);
 		}
 
 		private void Update()
@@ -269,7 +268,7 @@ namespace SydaTia.Game
 				GameObject wheelBase = GameObject.Instantiate(m_ObjWheelBase, m_WheelParent);
 				wheelBase.transform.localPosition = Vector3.zero;
 				// Slot i sits at 45*i + 22.5 degrees, e.g. slot 2 at 112.5.
-				wheelBase.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, angle* i + m_Offect));
+				wheelBase.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, angle* i + m_Offset));
 				tdWheel = TDWheelTable.GetData(i);
 				wheelBase.GetComponent<WheelObjBase>().UpdateUI(tdWheel, this);
 			}
@@ -283,11 +282,11 @@ namespace SydaTia.Game
 
 			float angle = 360f / m_RewardCount;
 
-			int rewardId = TMonoSingleton<WheelMgr>.S.GetRandamRewardId();
+			int rewardId = TMonoSingleton<WheelMgr>.S.GetRandomRewardId();
 
 			// Six full turns, then back by the slot angle and offset so slot rewardId ends under
 			// the pointer, e.g. id 3 gives 2160 - 135 - 22.5 = 2002.5 degrees.
-			m_BgTrans.DORotate(new Vector3(0, 0, 360 * 6 - rewardId * angle - m_Offect), 4.5f, RotateMode.FastBeyond360).OnComplete(() => {
+			m_BgTrans.DORotate(new Vector3(0, 0, 360 * 6 - rewardId * angle - m_Offset), 4.5f, RotateMode.FastBeyond360).OnComplete(() => {
 				TDWheel tdWheel = TDWheelTable.GetData(rewardId);
 				// The prize is granted only when the tween completes, through the handler named in
 				// the table row.

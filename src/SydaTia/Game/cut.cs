@@ -103,10 +103,10 @@ public class cut
                 {
                 CurGrassS = TMonoSingleton<GameCtrl>.S.CurGrassStrength;
                 int Count = detects[i].GetComponent<GrassPlies>().PliesCount;
-                BigInteger Temp = (BigInteger) BigInteger.ToInt64(Power) /CurGrassS;
+                BigInteger Temp = BigInteger.ToInt64(Power) /CurGrassS;
                 BigInteger Temp2 = Temp ^ new BigInteger(4L) / new BigInteger(10L);
                 // Layers cut are capped at the grass's remaining PliesCount.
-                CurCut = Temp2 >= (BigInteger) Count ? (BigInteger) Count : Temp2;
+                CurCut = Temp2 >= Count ? Count : Temp2;
                     if (CurCut <= 0)
                     {
                         // Zero layers cut means the blade is too weak, so the player is prompted
@@ -141,7 +141,7 @@ public class cut
                     // The coin moves from the grass to this fixed world point as progress goes
                     // from 0 to 1, then goes back to CoinShowEffectRoot hidden.
                     Vector3 End = new Vector3(-0.38f, 5.82f, -7.55f);
-                    ProcessFunction a = new ProcessFunction(0f, 0f, 1f, 1f, (float progress) =>
+                    new ProcessFunction(0f, 0f, 1f, 1f, (float progress) =>
                     {
                         CoinShow.transform.position = Vector3.Lerp(Start, End, progress);
                     }, () =>
@@ -163,7 +163,7 @@ public class cut
                     Effect.transform.position = detects[i].transform.position + Vector3.up * 0.5f;
 
                     Effect.transform.SetParent(null);
-                    ProcessFunction a = new ProcessFunction(1f, () =>
+                    new ProcessFunction(1f, () =>
                     {
                         Effect.transform.SetParent(TMonoSingleton<GameCtrl>.S.GrassEffectRoot.transform);
                         for (int j = 0; j < Effect.transform.childCount; j++)
