@@ -52,7 +52,7 @@ namespace Tests
                 .PostMsg();
             Play.Frames(1);
             PopupPanel popup = Play.Panel<PopupPanel>(UIID.PopupPanel);
-            Assert.Equal("Hello", Play.Get<Text>(popup, "m_LableText").text);
+            Assert.Equal("Hello", Play.Get<Text>(popup, "m_LabelText").text);
             Assert.False(Play.Get<Image>(popup, "m_Img").gameObject.activeSelf);
 
             Play.Click(popup, "m_Btn");

@@ -14,7 +14,7 @@ namespace SydaTia.Game
         /// <summary>
         /// 展示文本
         /// </summary>
-        protected string m_lable;
+        protected string m_label;
         /// <summary>
         /// 图片资源路径
         /// </summary>
@@ -22,7 +22,7 @@ namespace SydaTia.Game
         /// <summary>
         /// 提示框文本显示位置
         /// </summary>
-        protected BerthType m_TextLablePos;
+        protected BerthType m_TextLabelPos;
         /// <summary>
         /// 图片显示位置
         /// </summary>
@@ -40,14 +40,14 @@ namespace SydaTia.Game
 
         public MessageCell(string msg, string imgName = "", System.Action callBack = null)
         {
-            m_lable = msg;
+            m_label = msg;
             m_ImgName = imgName;
             m_CallBack = callBack;
         }
 
-        public string lable
+        public string label
         {
-            get { return m_lable; }
+            get { return m_label; }
         }
 
         public string imgName
@@ -62,9 +62,9 @@ namespace SydaTia.Game
             }
         }
 
-        public BerthType textLablePos
+        public BerthType textLabelPos
         {
-            get { return m_TextLablePos; }
+            get { return m_TextLabelPos; }
         }
         public BerthType imgPosType
         {
@@ -84,9 +84,9 @@ namespace SydaTia.Game
         /// Setters return this so calls chain, e.g.
         /// MessageCell.Builder(msg).UpdateItemPositionInfo().PostMsg().
         /// </summary>
-        public MessageCell ResetLable(string des)
+        public MessageCell ResetLabel(string des)
         {
-            m_lable = des;
+            m_label = des;
             return this;
         }
         /// <summary>
@@ -100,7 +100,7 @@ namespace SydaTia.Game
         {
             // Called without arguments, this places text at Center, the image at Top and buttons
             // at Bottom.
-            m_TextLablePos = textPos;
+            m_TextLabelPos = textPos;
             m_ImgPos = imgPos;
             m_ButtonPos = buttonPos;
             return this;

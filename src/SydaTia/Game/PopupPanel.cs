@@ -11,7 +11,7 @@ namespace SydaTia.Game
     public class PopupPanel : AbstractPanel
     {
         [SerializeField]
-        private Text m_LableText;
+        private Text m_LabelText;
 
         [SerializeField]
         private Image m_Img;
@@ -33,7 +33,7 @@ namespace SydaTia.Game
             base.OnPanelOpen(args);
 
             m_MessageCell = args[0] as MessageCell;
-            m_LableText.text = m_MessageCell.lable;
+            m_LabelText.text = m_MessageCell.label;
 
             // The image shows when the cell names one or forces it.
             bool showImg = !string.IsNullOrEmpty(m_MessageCell.imgName) || m_MessageCell.isForceShowImg;

@@ -153,12 +153,12 @@ namespace SydaTia.Game
 			}
 		}
 
-		private string SetShowTime(int sum)
+		private string SetShowTime(int seconds)
 		{
 			// Seconds split into h:m:s, e.g. 7265 gives 02:01:05.
-			int hour = sum / 3600;     //计算小时数.
-			int min = (sum - hour * 3600) / 60;
-			int sec = sum - (hour * 3600) - (min * 60);
+			int hour = seconds / 3600;     //计算小时数.
+			int min = (seconds - hour * 3600) / 60;
+			int sec = seconds - (hour * 3600) - (min * 60);
 			return string.Format("{0:D2}:{1:D2}:{2:D2}", hour, min, sec);
 		}
 
